@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class FixGlobalRotation : MonoBehaviour {
+
+	private Vector3 zero;
+
+	// Use this for initialization
+	void Start () {
+		zero = transform.eulerAngles;
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		// Restores the starting world rotation each frame, cancelling any rotation inherited from
+		// the parent.
+		transform.eulerAngles = zero;
+	}
+}
