@@ -1,4 +1,7 @@
 using System;
+using System.Globalization;
+using System.Net.Http;
+using LitJson;
 using UnityEngine;
 
 public class ContestTime : MonoBehaviour {
@@ -11,16 +14,24 @@ public class ContestTime : MonoBehaviour {
 
 	// Use this for initialization
 	void Awake () {
-		
+		// The server answers {"end":"<UTC ISO-8601>"}; without an answer there is no contest.
+		Connected = false;
+		try {
+			using (HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds (3) }) {
+				JsonData answer = JsonMapper.ToObject (client.GetStringAsync (url).GetAwaiter ().GetResult ());
+				m_contestEndDate = DateTime.Parse ((string)answer["end"], CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal);
+			}
+			countdown.SetTargetDate (m_contestEndDate);
+			Connected = true;
+		} catch (Exception e) {
+			Debug.Log ("No contest: " + e.Message);
+		}
 	}
 
 	void Start () {
 
 	}
 
-	/// <summary>
-	/// Nothing in this class sets Connected, so it keeps its default false.
-	/// </summary>
 	public static bool IsConnected()
 	{
 		return Connected;

@@ -11,7 +11,7 @@ public static class CurrencyCodeMapper
 
     static CurrencyCodeMapper()
     {
-        IEnumerable<RegionInfo> allRegionInfo =  CultureInfo.GetCultures(CultureTypes.SpecificCultures).Select(x => new RegionInfo(x.LCID));
+        IEnumerable<RegionInfo> allRegionInfo =  CultureInfo.GetCultures(CultureTypes.SpecificCultures).Select(x => new RegionInfo(x.Name));
          
         foreach(var regionInfo in allRegionInfo)
         { 
@@ -33,7 +33,7 @@ public static class CurrencyCodeMapper
             .Where(c => !c.IsNeutralCulture)
             .Select(culture => {
                 try {
-                    return new RegionInfo(culture.LCID);
+                    return new RegionInfo(culture.Name);
                 }
                 catch{
                     return null;

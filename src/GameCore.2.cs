@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Security.Cryptography;
 using UnityEngine;
-using UnityEngine.Serialization;
 using UnityEngine.UI;
 
 using UnityEngine.Analytics;

@@ -1,9 +1,6 @@
 using UnityEngine;
 using System;
-using VoxelBusters.NativePlugins;
-using VoxelBusters.NativePlugins.Demo;
 using UnityEngine.SocialPlatforms;
-using Common;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using UnityEngine.SocialPlatforms.Impl;

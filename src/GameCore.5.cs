@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SocialPlatforms;
 using UnityEngine.Purchasing;
-using Fyber;
 using System.Runtime.InteropServices;
 using UnityEngine.Analytics;
 using System;

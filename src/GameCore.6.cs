@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Analytics;
 
-using Assets.SimpleLocalization;
 
 using System.IO;
 

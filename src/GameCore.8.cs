@@ -84,6 +84,7 @@ public partial class GameCore : MonoBehaviour {
 	// own Start runs.
 	if (Index == SelectedBallIndex && !bCoreInitialized) {
 			ContestOffer.gameObject.SetActive(false);
+			ShowingContest = ContestTime.IsConnected();
 			if (bSavesEnabled)
 				PlayerPrefs.SetInt ("LaunchedBefore", 1);
 			

@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Heyzap;
 using UnityEngine.UI;
-using FyberPlugin;
 using UnityEngine.Purchasing;
 using Moments;
 

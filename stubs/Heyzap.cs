@@ -1,0 +1,121 @@
+// Stand-in for the Heyzap ads SDK: no ad network here; a fetched ad is at once available, showing it
+// opens and closes it straight away (the display listener hears "show" then "hide").
+using System;
+using System.Collections.Generic;
+
+namespace Heyzap
+{
+    public static class HeyzapAds
+    {
+        public const int FLAG_NO_OPTIONS = 0;
+
+        // Records for tests: the SDK start and every ad shown ("interstitial" or "incentivized"), in order.
+        public static bool IsStarted { get; private set; }
+        public static bool ExpensiveWorkPaused { get; private set; }
+        public static readonly List<string> ShownAds = new List<string>();
+
+        public static void Start(string publisherId, int options)
+        {
+            IsStarted = true;
+            Console.WriteLine("Heyzap: started (publisher " + publisherId + ")");
+        }
+
+        public static void HideDebugLogs() { }
+        public static void HideThirdPartyDebugLogs() { }
+        public static void PauseExpensiveWork() { ExpensiveWorkPaused = true; }
+        public static void ResumeExpensiveWork() { ExpensiveWorkPaused = false; }
+
+        // Test-only: back to a fresh SDK (no ad fetched, nothing shown, no listener, banner hidden).
+        public static void Reset()
+        {
+            IsStarted = false;
+            ExpensiveWorkPaused = false;
+            ShownAds.Clear();
+            HZInterstitialAd.Reset();
+            HZIncentivizedAd.Reset();
+            HZBannerAd.Hide();
+        }
+
+        // Shows one ad of a kind: "show" then "hide" when one was fetched, else "failed".
+        internal static bool Show(string kind, bool available, Action<string, string> listener)
+        {
+            if (!available)
+            {
+                Console.WriteLine("Heyzap: no " + kind + " ad to show");
+                listener?.Invoke("failed", "default");
+                return false;
+            }
+            ShownAds.Add(kind);
+            Console.WriteLine("Heyzap: " + kind + " ad shown and closed");
+            listener?.Invoke("show", "default");
+            listener?.Invoke("hide", "default");
+            return true;
+        }
+    }
+
+    public static class HZInterstitialAd
+    {
+        public delegate void AdDisplayListener(string state, string tag);
+
+        static AdDisplayListener listener;
+        static bool available;
+
+        public static void SetDisplayListener(AdDisplayListener displayListener) { listener = displayListener; }
+        public static void Fetch() { available = true; }
+        public static bool IsAvailable() { return available; }
+
+        public static void Show()
+        {
+            bool had = available;
+            available = false;
+            HeyzapAds.Show("interstitial", had, listener == null ? null : new Action<string, string>(listener));
+        }
+
+        internal static void Reset() { listener = null; available = false; }
+    }
+
+    public static class HZIncentivizedAd
+    {
+        public delegate void AdDisplayListener(string state, string tag);
+
+        static AdDisplayListener listener;
+        static bool available;
+
+        public static void SetDisplayListener(AdDisplayListener displayListener) { listener = displayListener; }
+        public static void Fetch() { available = true; }
+        public static bool IsAvailable() { return available; }
+
+        public static void Show()
+        {
+            bool had = available;
+            available = false;
+            HeyzapAds.Show("incentivized", had, listener == null ? null : new Action<string, string>(listener));
+        }
+
+        internal static void Reset() { listener = null; available = false; }
+    }
+
+    public class HZBannerShowOptions
+    {
+        public string Position;
+    }
+
+    public static class HZBannerAd
+    {
+        public static bool IsShown { get; private set; }
+        public static string Position { get; private set; }
+
+        public static void ShowWithOptions(HZBannerShowOptions options)
+        {
+            if (!IsShown) Console.WriteLine("Heyzap: banner shown at " + options?.Position);
+            IsShown = true;
+            Position = options?.Position;
+        }
+
+        public static void Hide()
+        {
+            if (IsShown) Console.WriteLine("Heyzap: banner hidden");
+            IsShown = false;
+        }
+    }
+}
