@@ -48,6 +48,8 @@ public class Purchaser : MonoBehaviour, IStoreListener {
 		Hashtable pricesInts = new Hashtable ();
 		Hashtable currencies = new Hashtable ();
 		foreach (Product product in controller.products.all) {
+			if (!product.availableToPurchase)
+				continue;
 			string id = product.definition.id;
 			string code = product.metadata.isoCurrencyCode;
 			string price = product.metadata.localizedPrice.ToString (CultureInfo.InvariantCulture);
