@@ -189,6 +189,7 @@ public partial class GameCore : MonoBehaviour {
 				 				  		
 			// store the streak length
 			PlayerPrefs.SetInt("SubsequentDaysPlaying", NumOfSubsequentDaysPlaying);
+			UnityEngine.PlayerPrefs.SetString("LastDayPlayed", DayNow.ToBinary().ToString());
 		}
 		else
 		{
