@@ -13,6 +13,7 @@ namespace UnityEngine
         static HashSet<(Collider, Collider)> overlaps;
         static Dictionary<(Type, string, int), MethodInfo> messages;
         static List<Exception> exceptions;
+        static List<Action> nextFrame;
 
         // Exceptions thrown by the game's messages, coroutines and the components' frame hooks. As in
         // Unity, each is printed and the frame goes on; tests can look here.
@@ -28,11 +29,28 @@ namespace UnityEngine
         internal static List<GameObject> Objects => objects ??= new List<GameObject>();
         internal static List<Coroutine> Coroutines => coroutines ??= new List<Coroutine>();
 
+        // For the stand-ins of services that answer later (a store, an ad): runs the action at the start
+        // of the next frame.
+        internal static void NextFrame(Action action) => (nextFrame ??= new List<Action>()).Add(action);
+
         // One frame of dt seconds.
         public static void Step(float dt)
         {
             Time.Advance(dt);
             Input.Latch();
+            List<Action> due = nextFrame;
+            nextFrame = null;
+            foreach (Action action in due ?? new List<Action>())
+            {
+                try
+                {
+                    action();
+                }
+                catch (Exception e)
+                {
+                    Report(e);
+                }
+            }
             RunAwakes();
 
             List<MonoBehaviour> behaviours = AwokenBehaviours();

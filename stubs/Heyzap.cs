@@ -1,7 +1,8 @@
 // Stand-in for the Heyzap ads SDK: no ad network here; a fetched ad is at once available, showing it
-// opens and closes it straight away (the display listener hears "show" then "hide").
+// opens and closes it straight away (the display listener hears "show" then "hide" on the next frame).
 using System;
 using System.Collections.Generic;
+using UnityEngine;
 
 namespace Heyzap
 {
@@ -25,31 +26,22 @@ namespace Heyzap
         public static void PauseExpensiveWork() { ExpensiveWorkPaused = true; }
         public static void ResumeExpensiveWork() { ExpensiveWorkPaused = false; }
 
-        // Test-only: back to a fresh SDK (no ad fetched, nothing shown, no listener, banner hidden).
-        public static void Reset()
+        // Shows one ad of a kind; it opens and closes at once, heard by the listener on the next frame
+        // ("show" then "hide", or "failed" when none was fetched), as an ad is watched after Show returns.
+        internal static void Show(string kind, bool available, Action<string, string> listener)
         {
-            IsStarted = false;
-            ExpensiveWorkPaused = false;
-            ShownAds.Clear();
-            HZInterstitialAd.Reset();
-            HZIncentivizedAd.Reset();
-            HZBannerAd.Hide();
-        }
-
-        // Shows one ad of a kind: "show" then "hide" when one was fetched, else "failed".
-        internal static bool Show(string kind, bool available, Action<string, string> listener)
-        {
-            if (!available)
+            if (available)
             {
-                Console.WriteLine("Heyzap: no " + kind + " ad to show");
-                listener?.Invoke("failed", "default");
-                return false;
+                ShownAds.Add(kind);
+                Console.WriteLine("Heyzap: " + kind + " ad shown and closed");
             }
-            ShownAds.Add(kind);
-            Console.WriteLine("Heyzap: " + kind + " ad shown and closed");
-            listener?.Invoke("show", "default");
-            listener?.Invoke("hide", "default");
-            return true;
+            else
+                Console.WriteLine("Heyzap: no " + kind + " ad to show");
+            EngineLoop.NextFrame(() =>
+            {
+                foreach (string state in available ? new[] { "show", "hide" } : new[] { "failed" })
+                    listener?.Invoke(state, "default");
+            });
         }
     }
 
@@ -70,8 +62,6 @@ namespace Heyzap
             available = false;
             HeyzapAds.Show("interstitial", had, listener == null ? null : new Action<string, string>(listener));
         }
-
-        internal static void Reset() { listener = null; available = false; }
     }
 
     public static class HZIncentivizedAd
@@ -92,7 +82,6 @@ namespace Heyzap
             HeyzapAds.Show("incentivized", had, listener == null ? null : new Action<string, string>(listener));
         }
 
-        internal static void Reset() { listener = null; available = false; }
     }
 
     public class HZBannerShowOptions

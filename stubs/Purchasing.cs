@@ -65,7 +65,7 @@ namespace UnityEngine.Purchasing
         public ProductDefinition definition { get; }
         public ProductMetadata metadata { get; }
         public bool availableToPurchase { get; }
-        public bool hasReceipt => availableToPurchase && StubStore.IsOwned(definition.id);
+        public bool hasReceipt => availableToPurchase && StubStore.owned.Contains(definition.id);
 
         internal Product(ProductDefinition definition, ProductMetadata metadata, bool available)
         {
@@ -110,7 +110,7 @@ namespace UnityEngine.Purchasing
         public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
         {
             List<ProductDefinition> definitions = builder.products.ToList();
-            StubStore.Later(() =>
+            EngineLoop.NextFrame(() =>
             {
                 if (StubStore.Offline)
                 {
@@ -155,11 +155,11 @@ namespace UnityEngine.Purchasing
         {
             if (purchasing)
             {
-                StubStore.Later(() => Fail(product, PurchaseFailureReason.ExistingPurchasePending));
+                EngineLoop.NextFrame(() => Fail(product, PurchaseFailureReason.ExistingPurchasePending));
                 return;
             }
             purchasing = true;
-            StubStore.Later(() =>
+            EngineLoop.NextFrame(() =>
             {
                 purchasing = false;
                 Product known = product == null ? null : products.WithID(product.definition.id);
@@ -185,7 +185,7 @@ namespace UnityEngine.Purchasing
         }
     }
 
-    // The stand-in store's state. ApprovePayments, Offline, MarkOwned and Reset are for tests only:
+    // The stand-in store's state. ApprovePayments, Offline and MarkOwned are for tests only:
     // nothing in the stubs, the host or the game calls them.
     public static class StubStore
     {
@@ -193,16 +193,8 @@ namespace UnityEngine.Purchasing
         public static bool Offline;
         internal static readonly HashSet<string> owned = new HashSet<string>();
         static Dictionary<string, ProductMetadata> catalogue;
-        static Runner runner;
 
         public static void MarkOwned(string id) { owned.Add(id); }
-        public static bool IsOwned(string id) { return owned.Contains(id); }
-
-        public static void Reset()
-        {
-            ApprovePayments = Offline = false;
-            owned.Clear();
-        }
 
         internal static Product MakeProduct(ProductDefinition definition)
         {
@@ -235,30 +227,6 @@ namespace UnityEngine.Purchasing
             }
             return products;
         }
-
-        // Runs the action in a later frame of the engine loop, through a hidden behaviour made on first need.
-        internal static void Later(Action action)
-        {
-            if (runner == null)
-            {
-                GameObject host = new GameObject("~StubStore");
-                runner = host.AddComponent<Runner>();
-            }
-            runner.pending.Add(new KeyValuePair<int, Action>(Time.frameCount, action));
-        }
-
-        internal class Runner : MonoBehaviour
-        {
-            internal readonly List<KeyValuePair<int, Action>> pending = new List<KeyValuePair<int, Action>>();
-
-            void Update()
-            {
-                int frame = Time.frameCount;
-                List<KeyValuePair<int, Action>> due = pending.Where(p => p.Key < frame).ToList();
-                pending.RemoveAll(p => p.Key < frame);
-                foreach (KeyValuePair<int, Action> item in due) item.Value();
-            }
-        }
     }
 }
 
@@ -285,7 +253,7 @@ public static class EasyStoreKit
 
     public static void BuyProductWithIdentifier(string productIdentifier, int quantity)
     {
-        StubStore.Later(() =>
+        EngineLoop.NextFrame(() =>
         {
             string error = StubStore.Offline ? "cannot connect to the store"
                 : !StubStore.InCatalogue(productIdentifier) ? "unknown product"
@@ -305,7 +273,7 @@ public static class EasyStoreKit
     // Reports each owned product as restored, then completes; fails when offline.
     public static void RestoreProducts()
     {
-        StubStore.Later(() =>
+        EngineLoop.NextFrame(() =>
         {
             if (StubStore.Offline)
             {

@@ -56,14 +56,6 @@ namespace UnityEngine.SocialPlatforms.Impl
         public static readonly Dictionary<string, double> Progress = new Dictionary<string, double>();
         public static int AchievementsScreensOpened, LeaderboardScreensOpened;
 
-        public static void Reset()
-        {
-            Authenticated = RefuseSignIn = false;
-            Scores.Clear();
-            Progress.Clear();
-            AchievementsScreensOpened = LeaderboardScreensOpened = 0;
-        }
-
         internal static void ReportScore(long score, string board, Action<bool> callback)
         {
             if (Authenticated)
