@@ -15,7 +15,7 @@ public static class ContestServer
     public static DateTime End { get; private set; }
 
     // Starts (or restarts) the server; returns its url, "http://127.0.0.1:PORT/".
-    public static string Start(int days = 7)
+    public static string Start(int days)
     {
         Stop();
         End = DateTime.UtcNow.AddDays(days);

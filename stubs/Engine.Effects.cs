@@ -3,48 +3,40 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    // Emits emissionRate particles a second while playing; each lives startLifetime seconds. A system that
-    // doesn't loop stops emitting after duration seconds, and stops playing once its last particle is gone.
+    // Emits emissionRate particles a second while playing; each lives startLifetime seconds.
     public class ParticleSystem : Component
     {
         public float emissionRate = 10f;
         public float startLifetime = 1f;
-        public bool loop = true;
-        public float duration = 5f;
 
         List<float> particles = new List<float>();  // age of each live particle, in seconds
         bool playing;
-        float playTime;
         float toEmit;
 
         public bool isPlaying => playing;
         public int particleCount => particles.Count;
 
-        public void Play(bool withChildren = true)
+        public void Play()
         {
             if (!playing)
             {
                 playing = true;
-                playTime = 0f;
                 toEmit = 0f;
             }
-            if (withChildren)
-                ForChildren(p => p.Play(true));
+            ForChildren(p => p.Play());
         }
 
-        public void Stop(bool withChildren = true)
+        public void Stop()
         {
             playing = false;
-            if (withChildren)
-                ForChildren(p => p.Stop(true));
+            ForChildren(p => p.Stop());
         }
 
         public void Clear(bool withChildren = true)
         {
             particles.Clear();
             toEmit = 0f;
-            if (withChildren)
-                ForChildren(p => p.Clear(true));
+            ForChildren(p => p.Clear(true));
         }
 
         // The systems on the direct children (each of them handles its own children).
@@ -69,16 +61,9 @@ namespace UnityEngine
             }
             if (!playing)
                 return;
-            bool emitting = loop || playTime < duration;
-            playTime += dt;
-            if (emitting)
-            {
-                toEmit += emissionRate * dt;
-                for (; toEmit >= 1f; toEmit -= 1f)
-                    particles.Add(0f);
-            }
-            else if (particles.Count == 0)
-                playing = false;
+            toEmit += emissionRate * dt;
+            for (; toEmit >= 1f; toEmit -= 1f)
+                particles.Add(0f);
         }
     }
 

@@ -223,23 +223,20 @@ namespace UnityEngine
         }
 
         // Calls a message method (any access, declared on the class or a base class) if the behaviour
-        // has one. A returned IEnumerator runs as a coroutine (e.g. IEnumerator Start).
+        // has one.
         internal static void Send(MonoBehaviour mb, string message, params object[] args)
         {
             MethodInfo method = FindMessage(mb.GetType(), message, args.Length);
             if (method == null) return;
-            object result;
             try
             {
-                result = method.Invoke(mb, BindingFlags.DoNotWrapExceptions, null,
+                method.Invoke(mb, BindingFlags.DoNotWrapExceptions, null,
                     method.GetParameters().Length == 0 ? null : args, null);
             }
             catch (Exception e)
             {
                 Report(e);
-                return;
             }
-            if (result is System.Collections.IEnumerator routine) mb.StartCoroutine(routine);
         }
 
         static MethodInfo FindMessage(Type type, string message, int argCount)
@@ -264,15 +261,13 @@ namespace UnityEngine
 
     public static class Time
     {
-        static double scaledTime, unscaledTotal, realTotal;
+        static double scaledTime, realTotal;
         static float scale = 1f;
 
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static int frameCount { get; private set; }
         public static float timeScale { get => scale; set => scale = value; }
-        public static float time => (float)scaledTime;
-        public static float unscaledTime => (float)unscaledTotal;
         public static float realtimeSinceStartup => (float)realTotal;
 
         internal static double timeExact => scaledTime;
@@ -282,7 +277,6 @@ namespace UnityEngine
             unscaledDeltaTime = dt;
             deltaTime = dt * scale;
             scaledTime += deltaTime;
-            unscaledTotal += dt;
             realTotal += dt;
             frameCount++;
         }
@@ -291,7 +285,7 @@ namespace UnityEngine
     // One touch, seen as mouse button 0. The host/tests set it; each Step reads it at the frame's start.
     public static class Input
     {
-        static bool touchHeld, heldNow, heldBefore;
+        static bool touchHeld, heldNow;
         static Vector2 touchPoint;
         static Vector3 position;
 
@@ -305,15 +299,12 @@ namespace UnityEngine
 
         internal static void Latch()
         {
-            heldBefore = heldNow;
             heldNow = touchHeld;
             position = touchPoint;
         }
 
         public static Vector3 mousePosition => position;
         public static bool GetMouseButton(int button) => button == 0 && heldNow;
-        public static bool GetMouseButtonDown(int button) => button == 0 && heldNow && !heldBefore;
-        public static bool GetMouseButtonUp(int button) => button == 0 && !heldNow && heldBefore;
     }
 
     public static class Screen

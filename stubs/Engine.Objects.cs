@@ -31,19 +31,12 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
 
-        // A GameObject (or a component's GameObject) is copied with its children and components, at the
-        // scene root with the original's local values; fields pointing into the copied hierarchy point
-        // at the copies. Other objects are copied field by field.
+        // A GameObject is copied with its children and components, at the scene root with the
+        // original's local values; fields pointing into the copied hierarchy point at the copies.
         public static Object Instantiate(Object original)
         {
             if (!original) throw new ArgumentException("The Object you want to instantiate is null.");
-            GameObject source = original as GameObject ?? (original as Component)?.gameObject;
-            if (source == null)
-            {
-                Object copy = (Object)original.MemberwiseClone();
-                copy.name = original.name + "(Clone)";
-                return copy;
-            }
+            GameObject source = (GameObject)original;
             var map = new Dictionary<Object, Object>();
             GameObject root = CloneTree(source, null, map);
             root.name = source.name + "(Clone)";
@@ -130,15 +123,6 @@ namespace UnityEngine
                 go.transform.DetachFromParent();
                 DestroyTree(go);
             }
-            else if (obj is Transform)
-            {
-                Console.WriteLine("Destroying the transform component is not allowed.");
-            }
-            else if (obj is Component c)
-            {
-                c.Teardown();
-                c.owner.components.Remove(c);
-            }
             else
             {
                 obj.destroyed = true;
@@ -161,8 +145,6 @@ namespace UnityEngine
         bool active = true;
 
         public string tag { get; set; } = "Untagged";
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name)
         {
@@ -197,7 +179,6 @@ namespace UnityEngine
         // Added behaviours get Awake at the next frame (so a scene built in code can fill their fields first).
         public Component AddComponent(Type type)
         {
-            if (type == typeof(Transform)) return transformComponent;
             if (type == typeof(RectTransform) || IsGraphic(type))
             {
                 if (!(transformComponent is RectTransform)) ReplaceTransformByRect();
@@ -237,29 +218,6 @@ namespace UnityEngine
             return default;
         }
 
-        public Component GetComponent(Type type)
-        {
-            foreach (Component c in components)
-            {
-                if (type.IsInstanceOfType(c)) return c;
-            }
-            return null;
-        }
-
-        // Depth first, this object included, only active objects (as Unity's default).
-        public T GetComponentInChildren<T>()
-        {
-            if (!activeInHierarchy) return default;
-            T found = GetComponent<T>();
-            if (found != null) return found;
-            foreach (Transform child in transformComponent.children)
-            {
-                found = child.gameObject.GetComponentInChildren<T>();
-                if (found != null) return found;
-            }
-            return default;
-        }
-
         public void SendMessage(string methodName)
         {
             foreach (Component c in components.ToArray())
@@ -291,12 +249,8 @@ namespace UnityEngine
             set { if (owner != null) owner.name = value; else base.name = value; }
         }
 
-        public string tag { get => owner.tag; set => owner.tag = value; }
         public bool CompareTag(string tag) => owner.CompareTag(tag);
         public T GetComponent<T>() => owner.GetComponent<T>();
-        public Component GetComponent(Type type) => owner.GetComponent(type);
-        public T GetComponentInChildren<T>() => owner.GetComponentInChildren<T>();
-        public void SendMessage(string methodName) => owner.SendMessage(methodName);
 
         // Built-in components that advance by themselves each frame override this; the loop calls it
         // once per frame for every component of an active object, after Update and coroutines.
@@ -332,8 +286,6 @@ namespace UnityEngine
                 if (this is MonoBehaviour mb) mb.RefreshLive();
             }
         }
-
-        public bool isActiveAndEnabled => enabledFlag && owner != null && owner.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -395,63 +347,44 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class SerializeField : Attribute { }
 
-    public class YieldInstruction { }
-
-    // Waits in scaled time (Time.time).
-    public sealed class WaitForSeconds : YieldInstruction
+    // Waits in scaled time.
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
 
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal readonly MonoBehaviour owner;
         internal readonly IEnumerator root;
-        readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal bool done;
         int resumeFrame;
         double resumeTime;
-        Coroutine waitFor;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             this.owner = owner;
             root = routine;
-            stack.Push(routine);
         }
 
         internal bool Ready =>
-            !done && Time.frameCount >= resumeFrame && Time.timeExact >= resumeTime - 1e-6 && (waitFor == null || waitFor.done);
+            !done && Time.frameCount >= resumeFrame && Time.timeExact >= resumeTime - 1e-6;
 
-        // Runs the routine to its next yield: null (next frame), WaitForSeconds, a Coroutine to wait
-        // for, or a nested IEnumerator (run in place).
+        // Runs the routine to its next yield: null (next frame) or WaitForSeconds.
         internal void Advance()
         {
-            waitFor = null;
             try
             {
-                while (!done)
+                if (!root.MoveNext())
                 {
-                    IEnumerator top = stack.Peek();
-                    if (!top.MoveNext())
-                    {
-                        stack.Pop();
-                        if (stack.Count == 0) done = true;
-                        continue;
-                    }
-                    object current = top.Current;
-                    if (current is IEnumerator nested)
-                    {
-                        stack.Push(nested);
-                        continue;
-                    }
-                    resumeFrame = Time.frameCount + 1;
-                    resumeTime = current is WaitForSeconds wait ? Time.timeExact + wait.seconds : 0;
-                    waitFor = current as Coroutine;
+                    done = true;
                     return;
                 }
+                object current = root.Current;
+                resumeFrame = Time.frameCount + 1;
+                resumeTime = current is WaitForSeconds wait ? Time.timeExact + wait.seconds : 0;
             }
             catch (Exception e)
             {

@@ -36,27 +36,19 @@ namespace UnityEngine
             this.origin = origin;
             this.direction = direction.normalized;
         }
-
-        public Vector3 GetPoint(float distance) => origin + direction * distance;
     }
 
     public struct RaycastHit
     {
-        public Collider collider;
-        public Vector3 point;
-        public float distance;
-
-        public Transform transform => collider != null ? collider.transform : null;
     }
 
     public static class Physics
     {
-        // The nearest enabled collider of an active object that the ray enters (a ray starting inside a
+        // Whether the ray enters an enabled collider of an active object (a ray starting inside a
         // sphere does not hit it, as in Unity).
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity)
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo)
         {
             hitInfo = default;
-            bool hit = false;
             foreach (GameObject go in EngineLoop.Objects)
             {
                 if (!go.activeInHierarchy) continue;
@@ -69,19 +61,17 @@ namespace UnityEngine
                     float offSq = toCenter.sqrMagnitude - along * along;
                     if (offSq > r * r || toCenter.sqrMagnitude <= r * r) continue;
                     float distance = along - (float)Math.Sqrt(r * r - offSq);
-                    if (distance < 0f || distance > maxDistance || (hit && distance >= hitInfo.distance)) continue;
-                    hit = true;
-                    hitInfo = new RaycastHit { collider = col, distance = distance, point = ray.GetPoint(distance) };
+                    if (distance >= 0f) return true;
                 }
             }
-            return hit;
+            return false;
         }
     }
 
     public class Camera : Behaviour
     {
         public Color backgroundColor { get; set; } = new Color(0.192f, 0.302f, 0.475f, 0f);
-        public float fieldOfView { get; set; } = 60f;
+        public float fieldOfView { get; } = 60f;
 
         // The enabled camera on an active object tagged "MainCamera".
         public static Camera main

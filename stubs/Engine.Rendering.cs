@@ -25,76 +25,31 @@ namespace UnityEngine
     {
     }
 
-    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-
     public class Texture : Object
     {
         public virtual int width { get; protected set; }
         public virtual int height { get; protected set; }
     }
 
-    // Pixels are kept row by row from the bottom row up, as in Unity.
+    // Blank: every pixel is transparent black.
     public class Texture2D : Texture
     {
-        Color[] pixels;
-
-        public TextureFormat format { get; private set; }
-
-        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
-
-        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
+        public Texture2D(int width, int height)
         {
             this.width = width;
             this.height = height;
-            format = textureFormat;
-            pixels = new Color[width * height];
         }
 
-        public Color GetPixel(int x, int y)
-        {
-            x = Math.Clamp(x, 0, width - 1);
-            y = Math.Clamp(y, 0, height - 1);
-            return pixels[y * width + x];
-        }
-
-        public void SetPixel(int x, int y, Color color)
-        {
-            if (x >= 0 && y >= 0 && x < width && y < height)
-                pixels[y * width + x] = color;
-        }
-
-        public Color[] GetPixels() => (Color[])pixels.Clone();
-
-        public void SetPixels(Color[] colors)
-        {
-            if (colors.Length != pixels.Length)
-                throw new ArgumentException("SetPixels: " + colors.Length + " colours for " + pixels.Length + " pixels");
-            Array.Copy(colors, pixels, pixels.Length);
-        }
-
-        public void Apply() { }
-
-        // A real PNG: 8-bit RGB (RGB24) or RGBA, top row first.
+        // A real PNG: 8-bit RGBA.
         public byte[] EncodeToPNG()
         {
-            bool alpha = format != TextureFormat.RGB24;
-            int channels = alpha ? 4 : 3;
+            int channels = 4;
             var raw = new MemoryStream();
             using (var zlib = new ZLibStream(raw, CompressionLevel.Optimal, true))
             {
                 var row = new byte[1 + width * channels];
                 for (int y = height - 1; y >= 0; y--)
                 {
-                    for (int x = 0; x < width; x++)
-                    {
-                        Color c = pixels[y * width + x];
-                        int i = 1 + x * channels;
-                        row[i] = ToByte(c.r);
-                        row[i + 1] = ToByte(c.g);
-                        row[i + 2] = ToByte(c.b);
-                        if (alpha)
-                            row[i + 3] = ToByte(c.a);
-                    }
                     zlib.Write(row, 0, row.Length);
                 }
             }
@@ -105,14 +60,12 @@ namespace UnityEngine
             PutInt(header, 0, width);
             PutInt(header, 4, height);
             header[8] = 8;
-            header[9] = (byte)(alpha ? 6 : 2);
+            header[9] = 6;
             WriteChunk(png, "IHDR", header);
             WriteChunk(png, "IDAT", raw.ToArray());
             WriteChunk(png, "IEND", new byte[0]);
             return png.ToArray();
         }
-
-        static byte ToByte(float v) => (byte)Math.Round(Math.Clamp(v, 0f, 1f) * 255f);
 
         static void PutInt(byte[] buffer, int offset, int value)
         {

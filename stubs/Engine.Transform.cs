@@ -33,10 +33,6 @@ namespace UnityEngine
 
         public Vector3 lossyScale => parentTransform == null ? localScl : Vector3.Scale(parentTransform.lossyScale, localScl);
 
-        public Vector3 forward => rotation * Vector3.forward;
-        public Vector3 up => rotation * Vector3.up;
-        public Vector3 right => rotation * Vector3.right;
-
         public Vector3 TransformPoint(Vector3 point)
         {
             Vector3 p = localPos + localRot * Vector3.Scale(localScl, point);
@@ -52,8 +48,7 @@ namespace UnityEngine
 
         static float SafeDivide(float a, float b) => b == 0f ? 0f : a / b;
 
-        // The setter keeps the world position, rotation and scale, as SetParent(p).
-        public Transform parent { get => parentTransform; set => SetParent(value, true); }
+        public Transform parent { get => parentTransform; }
 
         public int childCount => children.Count;
 

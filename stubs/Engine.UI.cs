@@ -10,8 +10,6 @@ namespace UnityEngine.Events
         readonly List<UnityAction> listeners = new List<UnityAction>();
 
         public void AddListener(UnityAction call) => listeners.Add(call);
-        public void RemoveListener(UnityAction call) => listeners.Remove(call);
-        public void RemoveAllListeners() => listeners.Clear();
 
         // Calls the listeners in the order they were added (those added during the call wait for the next).
         public void Invoke()
@@ -24,18 +22,12 @@ namespace UnityEngine.Events
 
 namespace UnityEngine.EventSystems
 {
-    public class UIBehaviour : MonoBehaviour
-    {
-    }
-
     // The scene's event system: current is the one enabled last.
-    public class EventSystem : UIBehaviour
+    public class EventSystem : MonoBehaviour
     {
         public static EventSystem current { get; set; }
 
-        public GameObject currentSelectedGameObject { get; private set; }
-
-        public void SetSelectedGameObject(GameObject selected) => currentSelectedGameObject = selected;
+        public GameObject currentSelectedGameObject { get; }
 
         void OnEnable() => current = this;
 
@@ -46,7 +38,7 @@ namespace UnityEngine.EventSystems
         }
     }
 
-    public class StandaloneInputModule : UIBehaviour
+    public class StandaloneInputModule : MonoBehaviour
     {
     }
 }
@@ -54,9 +46,8 @@ namespace UnityEngine.EventSystems
 namespace UnityEngine.UI
 {
     using UnityEngine.Events;
-    using UnityEngine.EventSystems;
 
-    public class Graphic : UIBehaviour
+    public class Graphic : MonoBehaviour
     {
         static Material defaultMaterial;
         Material m_Material;
@@ -73,17 +64,13 @@ namespace UnityEngine.UI
         }
     }
 
-    public class MaskableGraphic : Graphic
-    {
-    }
-
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         public string text { get; set; } = "";
         public int fontSize { get; set; } = 14;
     }
 
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
         Sprite m_OverrideSprite;
 
@@ -97,7 +84,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public class RawImage : MaskableGraphic
+    public class RawImage : Graphic
     {
         public Texture texture { get; set; }
         public Rect uvRect { get; set; } = new Rect(0f, 0f, 1f, 1f);
@@ -105,34 +92,19 @@ namespace UnityEngine.UI
 
     public struct ColorBlock
     {
-        public Color normalColor;
-        public Color highlightedColor;
         public Color pressedColor;
-        public Color disabledColor;
-        public float colorMultiplier;
-        public float fadeDuration;
-
-        public static ColorBlock defaultColorBlock => new ColorBlock
-        {
-            normalColor = new Color(1f, 1f, 1f, 1f),
-            highlightedColor = new Color(245f / 255f, 245f / 255f, 245f / 255f, 1f),
-            pressedColor = new Color(200f / 255f, 200f / 255f, 200f / 255f, 1f),
-            disabledColor = new Color(200f / 255f, 200f / 255f, 200f / 255f, 128f / 255f),
-            colorMultiplier = 1f,
-            fadeDuration = 0.1f
-        };
     }
 
-    public class Selectable : UIBehaviour
+    public class Selectable : MonoBehaviour
     {
-        public bool interactable { get; set; } = true;
-        public ColorBlock colors { get; set; } = ColorBlock.defaultColorBlock;
+        public bool interactable { get; } = true;
+        public ColorBlock colors { get; set; }
     }
 
     public class Button : Selectable
     {
         public class ButtonClickedEvent : UnityEvent { }
 
-        public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+        public ButtonClickedEvent onClick { get; } = new ButtonClickedEvent();
     }
 }

@@ -12,7 +12,6 @@ namespace Heyzap
 
         // Records for tests: the SDK start and every ad shown ("interstitial" or "incentivized"), in order.
         public static bool IsStarted { get; private set; }
-        public static bool ExpensiveWorkPaused { get; private set; }
         public static readonly List<string> ShownAds = new List<string>();
 
         public static void Start(string publisherId, int options)
@@ -23,8 +22,8 @@ namespace Heyzap
 
         public static void HideDebugLogs() { }
         public static void HideThirdPartyDebugLogs() { }
-        public static void PauseExpensiveWork() { ExpensiveWorkPaused = true; }
-        public static void ResumeExpensiveWork() { ExpensiveWorkPaused = false; }
+        public static void PauseExpensiveWork() { }
+        public static void ResumeExpensiveWork() { }
 
         // Shows one ad of a kind; it opens and closes at once, heard by the listener on the next frame
         // ("show" then "hide", or "failed" when none was fetched), as an ad is watched after Show returns.
@@ -92,13 +91,11 @@ namespace Heyzap
     public static class HZBannerAd
     {
         public static bool IsShown { get; private set; }
-        public static string Position { get; private set; }
 
         public static void ShowWithOptions(HZBannerShowOptions options)
         {
             if (!IsShown) Console.WriteLine("Heyzap: banner shown at " + options?.Position);
             IsShown = true;
-            Position = options?.Position;
         }
 
         public static void Hide()

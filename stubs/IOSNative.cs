@@ -1,7 +1,6 @@
 // Stand-in for the iOS Native plugin (ISN_/SA_ classes): no iOS here; a Twitter post is printed and
 // succeeds, a screenshot is a blank screen-sized texture (there is no renderer).
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 public abstract class SA_Singleton<T> where T : class, new()
@@ -26,12 +25,8 @@ public class IOSSocialManager : ISN_Singleton<IOSSocialManager>
 {
     public static event Action<ISN_Result> OnTwitterPostResult;
 
-    // Every post made (text, image path), for tests.
-    public static readonly List<KeyValuePair<string, string>> Posts = new List<KeyValuePair<string, string>>();
-
     public void TwitterPost(string text, string imagePath)
     {
-        Posts.Add(new KeyValuePair<string, string>(text, imagePath));
         Console.WriteLine("Twitter post: " + text + (string.IsNullOrEmpty(imagePath) ? "" : " [image: " + imagePath + "]"));
         OnTwitterPostResult?.Invoke(new ISN_Result(true));
     }

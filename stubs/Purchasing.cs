@@ -50,13 +50,11 @@ namespace UnityEngine.Purchasing
     {
         public decimal localizedPrice { get; }
         public string isoCurrencyCode { get; }
-        public string localizedPriceString { get; }
 
         public ProductMetadata(decimal price, string currency)
         {
             localizedPrice = price;
             isoCurrencyCode = currency;
-            localizedPriceString = currency == null ? "" : price.ToString("0.00", CultureInfo.InvariantCulture) + " " + currency;
         }
     }
 
@@ -65,7 +63,6 @@ namespace UnityEngine.Purchasing
         public ProductDefinition definition { get; }
         public ProductMetadata metadata { get; }
         public bool availableToPurchase { get; }
-        public bool hasReceipt => availableToPurchase && StubStore.owned.Contains(definition.id);
 
         internal Product(ProductDefinition definition, ProductMetadata metadata, bool available)
         {
@@ -100,7 +97,6 @@ namespace UnityEngine.Purchasing
     {
         ProductCollection products { get; }
         void InitiatePurchase(Product product);
-        void InitiatePurchase(string productId);
     }
 
     public static class UnityPurchasing
@@ -144,11 +140,6 @@ namespace UnityEngine.Purchasing
         {
             this.listener = listener;
             this.products = products;
-        }
-
-        public void InitiatePurchase(string productId)
-        {
-            InitiatePurchase(products.WithID(productId) ?? StubStore.MakeProduct(new ProductDefinition(productId, ProductType.Consumable)));
         }
 
         public void InitiatePurchase(Product product)

@@ -16,8 +16,7 @@ namespace UnityEngine.SocialPlatforms
 
     public interface IAchievement
     {
-        string id { get; set; }
-        double percentCompleted { get; set; }
+        string id { get; }
         bool completed { get; }
     }
 }
@@ -142,7 +141,6 @@ namespace GooglePlayGames
         public static void InitializeInstance(PlayGamesClientConfiguration configuration) { instance ??= new PlayGamesPlatform(); }
         public static PlayGamesPlatform Activate() { return Instance; }
 
-        public ILocalUser localUser => LocalPlayer.User;
         public bool IsAuthenticated() { return LocalPlayer.Authenticated; }
         public void ReportScore(long score, string board, Action<bool> callback) { LocalPlayer.ReportScore(score, board, callback); }
         public void ReportProgress(string achievementID, double progress, Action<bool> callback) { LocalPlayer.ReportProgress(achievementID, progress, callback); }

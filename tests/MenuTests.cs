@@ -1,6 +1,7 @@
 // Job 13: the like-page button, the mute toggle, the like-the-game poll (GameCore.4.cs
 // resurrectAfterSeconds, LikeTheGamePoll); job 15: the speech bubbles (GameCore.6.cs); job 16: quit
 // (GameCore.8.cs OnApplicationQuit).
+using System.Reflection;
 using IAPC.Android.Core;
 using UnityEngine;
 using Xunit;
@@ -123,6 +124,7 @@ public class MenuTests : GameTest
         Assert.Equal(zero, RenderSettings.fogColor);
         Assert.Equal(zero, Scene.MainCamera.backgroundColor);
         Assert.Equal((Color)new Color32(0, 20, 154, 255), Active.StructureMat.color);
+        Assert.Equal(zero, ((Material)Scene.Reddie.GetType().GetField("HoleMaterial", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Scene.Reddie)).GetColor("_OutlineColor"));
         Assert.Equal(0, PlayerPrefs.GetInt("CurrentEnvColorIndex"));
         Assert.True(IAPCross.Instance.IsDisposed);
     }
