@@ -15,13 +15,6 @@ public class AchievementTests : GameTest
 
     static string Unlocked() => string.Join(",", Enumerable.Range(0, 16).Where(i => Progress(i) >= 100));
 
-    static void Returning(int played, int best = 0)
-    {
-        PlayerPrefs.SetInt("TimesPlayedValue", played);
-        PlayerPrefs.SetInt("bTutorialHasBeenShown", 1);
-        PlayerPrefs.SetInt("BestScoreValue", best);
-    }
-
     // A tap starts a round; left alone the ball dies (10 points, no coin, on this seed's track).
     // hold: frames the touch is held; distance > 0 keeps the round's distance there (score = distance / 1.5).
     static void Round(int hold = 0, float distance = 0f)

@@ -6,17 +6,10 @@ using Xunit;
 
 public class BallDemoTests : RingTest
 {
-    // Saved progress past the tutorials, at the given play count.
-    static void Played(int times)
-    {
-        PlayerPrefs.SetInt("TimesPlayedValue", times);
-        PlayerPrefs.SetInt("bTutorialHasBeenShown", 1);
-    }
-
     // Saved progress in the middle of a demo of SPECTRA (23), GRAPE (3) being the ball before it.
     static void InDemo(int attempts)
     {
-        Played(9);
+        Returning(9);
         PlayerPrefs.SetInt("UsingPaidBallDemo", 1);
         PlayerPrefs.SetInt("DemoBallIndex", 23);
         PlayerPrefs.SetInt("PaidBallAttempts", attempts);
@@ -29,7 +22,7 @@ public class BallDemoTests : RingTest
     [Fact]
     public void TryingThePaidBallOfferedAfterTheDueDeath()
     {
-        Played(8);
+        Returning(8);
         Launch();
         Die();
         int ball = BallDemo.BallIndex;
@@ -53,7 +46,7 @@ public class BallDemoTests : RingTest
     [Fact]
     public void CancellingTheOfferKeepsTheBall()
     {
-        Played(8);
+        Returning(8);
         Launch();
         Die();
         Wait(0.5f);
@@ -76,7 +69,7 @@ public class BallDemoTests : RingTest
     {
         if (attempts > 0)
             InDemo(attempts);
-        Played(plays);
+        Returning(plays);
         Launch();
         Die();
         Assert.Equal(offer == "BallDemo", Shown("BallDemo/Try"));
@@ -99,7 +92,7 @@ public class BallDemoTests : RingTest
     [InlineData("all paid balls open", false)]
     public void NoOfferWithoutPricesOrBalls(string setup, bool offered)
     {
-        Played(8);
+        Returning(8);
         UnityEngine.Purchasing.StubStore.Offline = setup == "offline";
         if (setup == "all paid balls open")
             for (int i = 20; i < 28; i++)

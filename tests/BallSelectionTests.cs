@@ -28,11 +28,7 @@ public abstract class RingTest : GameTest
     /// <summary>Starts a round with a tap, leaves the ball alone until it dies, then waits for what follows.</summary>
     protected static void Die()
     {
-        Press();
-        Release();
-        for (int i = 0; i < 600 && GameCore.bGameStarted; i++)
-            Wait(0.05f);
-        Assert.False(GameCore.bGameStarted);
+        TapAndDie();
         Wait(1.6f);
     }
 

@@ -14,12 +14,9 @@ public class ContestTests : GameTest
 
     void DeathAfterLaunch(string url)
     {
-        PlayerPrefs.SetInt("TimesPlayedValue", 20);
-        PlayerPrefs.SetInt("bTutorialHasBeenShown", 1);
+        Returning(20);
         Launch(url);
-        Press();
-        Release();
-        for (int i = 0; i < 3600 && Core<bool>("bGameStarted"); i++) EngineLoop.Step(1f / 60f);
+        TapAndDie();
         Wait(2f);
     }
 

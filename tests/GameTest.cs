@@ -65,6 +65,24 @@ public abstract class GameTest : IDisposable
         EngineLoop.Step(1f / 60f);
     }
 
+    /// <summary>Saved progress of a returning player: the plays, the tutorial seen, the best score.</summary>
+    protected static void Returning(int plays, int best = 0)
+    {
+        PlayerPrefs.SetInt("TimesPlayedValue", plays);
+        PlayerPrefs.SetInt("bTutorialHasBeenShown", 1);
+        PlayerPrefs.SetInt("BestScoreValue", best);
+    }
+
+    /// <summary>A tap starts a round; the ball, left alone, runs until it dies.</summary>
+    protected static void TapAndDie()
+    {
+        Press();
+        Release();
+        for (int i = 0; i < 3600 && GameCore.bGameStarted; i++)
+            EngineLoop.Step(1f / 60f);
+        Assert.False(GameCore.bGameStarted);
+    }
+
     protected void Click(string name) => Assert.Null(Scene.Click(name));
 
     /// <summary>The text of the active object of that name ("Parent/Name" narrows it).</summary>

@@ -12,8 +12,7 @@ public class GiftTests : GameTest
     // Saved progress as "Key=value ..." over a player with 20 plays and the tutorial seen.
     static void Saved(string prefs)
     {
-        PlayerPrefs.SetInt("TimesPlayedValue", 20);
-        PlayerPrefs.SetInt("bTutorialHasBeenShown", 1);
+        Returning(20);
         foreach (string pair in prefs.Split(' ', StringSplitOptions.RemoveEmptyEntries))
         {
             string[] kv = pair.Split('=');

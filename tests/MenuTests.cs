@@ -8,18 +8,10 @@ using Xunit;
 
 public class MenuTests : GameTest
 {
-    static void Returning(int played)
-    {
-        PlayerPrefs.SetInt("TimesPlayedValue", played);
-        PlayerPrefs.SetInt("bTutorialHasBeenShown", 1);
-    }
-
     // A tap; the ball left alone dies.
     static void Round(float after)
     {
-        Press();
-        Release();
-        for (int i = 0; i < 3600 && Core<bool>("bGameStarted"); i++) EngineLoop.Step(1f / 60f);
+        TapAndDie();
         Wait(after);
     }
 

@@ -16,13 +16,6 @@ public class RoundTests : GameTest
 
     static bool Dead => Core<bool>("Dead");
 
-    static void Saved(int plays, int best = 0)
-    {
-        PlayerPrefs.SetInt("TimesPlayedValue", plays);
-        PlayerPrefs.SetInt("bTutorialHasBeenShown", 1);
-        PlayerPrefs.SetInt("BestScoreValue", best);
-    }
-
     // GameCore.7 updateInput/startAlternativeTutorial, 5 OnTriggerEnter/die/continueResurrection, 9 updateScore.
     [Fact]
     public void NewPlayersRoundCollectsBouncesDiesAndTheMenuReturnsSaved()
@@ -55,7 +48,7 @@ public class RoundTests : GameTest
     [Fact]
     public void PassingTheBestShowsTheRecordIndicator()
     {
-        Saved(3, best: 3);
+        Returning(3, best: 3);
         Launch();
         for (int k = 0; !Shown("BestIndicator"); k++)
         {
@@ -101,7 +94,7 @@ public class RoundTests : GameTest
     [Fact]
     public void HoldingAndReleasingSwitchDirection()
     {
-        Saved(20);
+        Returning(20);
         Launch();
         Press();
         Wait(0.2f);
@@ -126,7 +119,7 @@ public class RoundTests : GameTest
     [Fact]
     public void ScoreIsDistanceOverOnePointFiveTruncated()
     {
-        Saved(20);
+        Returning(20);
         Launch();
         Press();
         Release();
@@ -139,7 +132,7 @@ public class RoundTests : GameTest
     [Fact]
     public void CoinsAddToTheBankAndComeBackForTheNextRound()
     {
-        Saved(1);
+        Returning(1);
         PlayerPrefs.SetInt("Bank", 40);
         Launch();
         Assert.Equal("40", TextOf("CoinCounter"));
@@ -164,7 +157,7 @@ public class RoundTests : GameTest
     [Fact]
     public void TrampolineBouncesObstacleKills()
     {
-        Saved(20);
+        Returning(20);
         Launch();
         GameCore ball = Active;
         Collider tramp = Scene.Walk().First(g => g.name == "Trampoline").GetComponent<Collider>();
@@ -190,7 +183,7 @@ public class RoundTests : GameTest
     [Fact]
     public void SavedWeightsAreLoadedAndDrawnBy()
     {
-        Saved(20);
+        Returning(20);
         for (int i = 0; i < 6; i++)
             PlayerPrefs.SetFloat("W" + i, i == 4 ? 1000f : 1f);
         Launch();
@@ -206,7 +199,7 @@ public class RoundTests : GameTest
     [InlineData(0f, 9f)] // 0: nothing saved, so 10
     public void DeathLowersThePiecesWeight(float saved, float expected)
     {
-        Saved(20);
+        Returning(20);
         if (saved > 0)
             for (int i = 0; i < 6; i++)
                 PlayerPrefs.SetFloat("W" + i, saved);

@@ -14,12 +14,9 @@ public class ShareTests : GameTest
     // A returning player's round: a tap, the ball left alone dies with 10 points.
     void PlayRound(float after)
     {
-        PlayerPrefs.SetInt("TimesPlayedValue", 20);
-        PlayerPrefs.SetInt("bTutorialHasBeenShown", 1);
+        Returning(20);
         Launch();
-        Press();
-        Release();
-        for (int i = 0; i < 3600 && Core<bool>("bGameStarted"); i++) EngineLoop.Step(1f / 60f);
+        TapAndDie();
         Wait(after);
     }
 
