@@ -89,14 +89,13 @@ public class BallDemo : MonoBehaviour {
 		// Copy so that removing the previous offer does not alter the shared list. The same ball
 		// is not offered twice in a row unless the list has only that one entry.
 		List<int> demoBallIndexes = new List<int>(GameCore.PaidBallsToOpen);
-		if(BallIndex > -1) {
+		if(BallIndex > -1 && demoBallIndexes.Count > 1) {
 			demoBallIndexes.Remove(BallIndex);
 		}
 		SoundManager.Instance.LastChanceLoop.transform.position = GameCore.ActiveBall.transform.position;
         SoundManager.Instance.LastChanceLoop.Play();
 		// Random.Range with int bounds excludes the upper bound; the clamp keeps the index in
-		// range. An empty list still throws here, and a list holding only the previous ball leaves
-		// nothing to pick.
+		// range. The caller only shows the offer while a paid ball is left to open.
 		BallIndex = demoBallIndexes[Mathf.Clamp(Random.Range(0, demoBallIndexes.Count), 0, demoBallIndexes.Count-1)];
 		// Paid ball indexes are assumed to start at 20, so ball 23 uses DemoBalls[3]. cancel and
 		// accept depend on OfferIndex staying unchanged until they run.
@@ -105,7 +104,7 @@ public class BallDemo : MonoBehaviour {
 		gameObject.SetActive (true);
 		TryButton.gameObject.SetActive (true);
 		CancelButton.gameObject.SetActive (true);
-		TryButton.enabled = true;
+		TryButton.enabled = false;
 		OnComplete = onComplete;
 
 		// Only the alpha-zero copy of color is used; the white value set first is overwritten.

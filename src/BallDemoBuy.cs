@@ -139,7 +139,7 @@ public class BallDemoBuy : MonoBehaviour {
 		CancelButton.gameObject.SetActive(true);
 		CoinIcon.SetActive(true);
 
-		BuyButton.enabled = true;
+		BuyButton.enabled = false;
 
 		OnComplete = onComplete;
 

@@ -11,7 +11,10 @@ public static class CurrencyCodeMapper
 
     static CurrencyCodeMapper()
     {
-        IEnumerable<RegionInfo> allRegionInfo =  CultureInfo.GetCultures(CultureTypes.SpecificCultures).Select(x => new RegionInfo(x.Name));
+        // Cultures whose RegionInfo cannot be built are skipped, as in TryGetCurrencySymbol.
+        IEnumerable<RegionInfo> allRegionInfo =  CultureInfo.GetCultures(CultureTypes.SpecificCultures).Select(x => {
+                try { return new RegionInfo(x.Name); } catch { return null; }
+            }).Where(ri => ri != null);
          
         foreach(var regionInfo in allRegionInfo)
         { 

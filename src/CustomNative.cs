@@ -20,7 +20,7 @@ public static extern bool CheckURLScheme(string bundle);
 		try
 		{
 			appIntent = packageManager.Call<AndroidJavaObject>("getLaunchIntentForPackage", bundle);
-			installed = true;
+			installed = appIntent != null;
 		}
 		catch (System.Exception)
 		{}

@@ -360,7 +360,7 @@ public partial class GameCore : MonoBehaviour {
 		BallsOpen[availableBallIndex] = true;
 		
 		// A clone of the current ball stands in at a fixed spot while this object is hidden. After
-		// 0.35 s it is replaced by the death-spray burst.
+		// 0.35 s it is destroyed and replaced by the death-spray burst.
 		GameObject oldBall = (GameObject)Instantiate (PlayerBall);
 		float scaleMult = 0.065755986f;
 		oldBall.transform.position = new Vector3 (0.0f, 0.53935f, -0.652f);
@@ -412,6 +412,7 @@ public partial class GameCore : MonoBehaviour {
 		LeanTween.value(newBallPivot, 0.0f, 1.0f, 0.35f).setOnComplete (() => {
 				oldDeathSpray.GetComponent<ParticleSystem>().Play();
 				oldBall.SetActive(false);
+				Destroy (oldBall);
 				
 				this.SplashManager.spawn(true, true);
 

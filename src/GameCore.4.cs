@@ -235,6 +235,7 @@ public partial class GameCore : MonoBehaviour {
             bBallPressed = true;
             LeanTween.delayedCall(0.2f, () =>
             {
+                bBallPressed = false;
                 LeanTween.scale(PlayerBall, playerScale, 0.2f).setEase(LeanTweenType.easeInOutQuad);
                 LeanTween.scale(PlayerBallShadow, shadowScale, 0.2f).setEase(LeanTweenType.easeInOutQuad);
 
@@ -250,8 +251,6 @@ public partial class GameCore : MonoBehaviour {
                 }
             });
         }
-
-        bBallPressed = false;
 
         if(bCanFinishSelection)
         {
@@ -341,8 +340,9 @@ public partial class GameCore : MonoBehaviour {
         WhiteScreen.SetActive(true);
 
         // Any running fade on the screen is cancelled first, so a fade-out in progress cannot
-        // overwrite the new fade-in.
+        // overwrite the new fade-in, and its width is put back.
         LeanTween.cancel(WhiteScreen);
+        WhiteScreen.GetComponent<RectTransform>().localScale = Vector3.one;
 
         WhiteScreen.GetComponent<RawImage>().color = new Color(1, 1, 1, 0);
         LeanTween.value(WhiteScreen, setImageAlpha, 0, 1, 0.2f);
@@ -362,10 +362,10 @@ public partial class GameCore : MonoBehaviour {
         }, 1, 0, 0.3f).setEase(LeanTweenType.easeOutQuad).setOnComplete(() => {
 
             // Afterwards the screen is reset to transparent at full scale, so the next fade-in
-            // starts from a known state. It is left active.
+            // starts from a known state, and hidden.
             WhiteScreen.GetComponent<RawImage>().color = new Color(1, 1, 1, 0);
             WhiteScreen.GetComponent<RectTransform>().localScale = Vector3.one;
-            WhiteScreen.SetActive(true);
+            WhiteScreen.SetActive(false);
         });
     }
 

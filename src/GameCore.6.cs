@@ -179,10 +179,11 @@ public partial class GameCore : MonoBehaviour
 			LeanTween.scale (SpeechBubble, new Vector3 (0.95f, 0.95f, 1), 0.8f).setEase (LeanTweenType.easeInOutQuad).setLoopPingPong ();
 		});
 
-		// A timer is used here instead of a coroutine wait. It clears the state and hides the
-		// bubble after 2.3 s whatever is showing by then.
+		// A timer is used here instead of a coroutine wait. It clears the state, stops the pulse and
+		// hides the bubble after 2.3 s whatever is showing by then.
 		LeanTween.delayedCall (2.3f, () => {
 			SpeechBubbleState = string.Empty;
+			LeanTween.cancel (SpeechBubble);
 			LeanTween.scale (SpeechBubble, Vector3.zero, 0.2f).setEase (LeanTweenType.easeInQuad).setOnComplete (() => {
 				SpeechBubble.SetActive (false);
 			});
@@ -444,5 +445,7 @@ public partial class GameCore : MonoBehaviour
 		SpeakerButton.GetComponent<Button> ().enabled = false;
 		Leaderboard.GetComponent<Button> ().enabled = false;
 		Awards.GetComponent<Button> ().enabled = false;
+		ShopButton.GetComponent<Button> ().enabled = false;
+		KetchFB.GetComponent<Button> ().enabled = false;
 	}
 }

@@ -171,15 +171,15 @@ public partial class GameCore : MonoBehaviour {
 			long lastDayPlayed = System.Convert.ToInt64(UnityEngine.PlayerPrefs.GetString("LastDayPlayed"));
 			DateTime LastDayPlayed = DateTime.FromBinary(lastDayPlayed);
 			DateTime DayNow = DateTime.Now;
-			// Only day-of-month numbers are compared. For example, if the last day was 31 Jan, the
-			// next day gives 1, which matches a launch on 1 Feb.
-			int nextDayAfterLastSelectedDate = LastDayPlayed.Date.AddDays (1).Day;
-			int LastDate = LastDayPlayed.Date.Day;
-			int NowDate = DayNow.Date.Day;
+			// Whole dates are compared. For example, if the last day was 31 Jan, the next day is
+			// 1 Feb, which matches a launch on 1 Feb but not on 1 Mar.
+			DateTime nextDayAfterLastSelectedDate = LastDayPlayed.Date.AddDays (1);
+			DateTime LastDate = LastDayPlayed.Date;
+			DateTime NowDate = DayNow.Date;
 					
 
 			//has played one day before today?
-			if(nextDayAfterLastSelectedDate == DayNow.Date.Day) {
+			if(nextDayAfterLastSelectedDate == NowDate) {
 					NumOfSubsequentDaysPlaying++;
 			}
 			//is not yesterday nor today?
@@ -279,9 +279,8 @@ public partial class GameCore : MonoBehaviour {
 			}
 			if (SelectedBallIndex > 0)
 			{
-				// This uses integer division, so indices 1 to 29 give 0 and the angle is 0
-				// degrees. For example, 12 / 30 = 0.
-				float TargetZangle = 360 * (float) ( SelectedBallIndex / 30 );
+				// Each of the 30 balls takes 12 degrees of the ring. For example, 12 gives 144.
+				float TargetZangle = 360 * (float) SelectedBallIndex / 30;
 				SelectionRing.transform.eulerAngles = new Vector3 (0, 0, TargetZangle);
 				
 				string ActiveBallName = BallNames [ SelectedBallIndex ];

@@ -196,21 +196,21 @@ public partial class GameCore : MonoBehaviour
 	}
     
     /// <summary>
-    /// Idle prompt: a speech bubble shows when menu time passes 3 s times the number of bubbles
-    /// shown so far, e.g. the 2nd after 3 s and the 3rd after 6 s.
+    /// Idle prompt: each of the two speech bubbles shows when menu time passes 3 s times the number
+    /// of bubbles shown so far, e.g. the 2nd after 3 s.
     /// </summary>
     IEnumerator updateIdle(){
     TimeInMenu += Time.deltaTime;
     if(TimeInMenu > 3.0f * TimesBubbleSpeechAppeared){
-    if(!SpeechBubble.activeSelf){
-    // The count is raised before the checks below, so the branch testing 0 cannot match after this
-    // increment.
+    if(!SpeechBubble.activeSelf && TimesBubbleSpeechAppeared < 2){
+    // The count is raised before the checks below, so each branch tests the count of bubbles
+    // including this one; there are two.
     TimesBubbleSpeechAppeared++;
     // Random.Range with int bounds excludes the max, so this is always 0.
     int behaviour = Random.Range(0, 1);
     SpeechBubble.SetActive(true);
     if(behaviour == 0){
-    if(TimesBubbleSpeechAppeared == 0){
+    if(TimesBubbleSpeechAppeared == 1){
     SpeechBubbleText.color = StructureColors[CurrentEnvColorIndex];
     SpeechBubbleText.text = "ONE MORE TIME? :P";
     SpeechBubble.transform.GetChild(1).gameObject.GetComponent<Image>().color = StructureColors[CurrentEnvColorIndex];
@@ -229,7 +229,7 @@ public partial class GameCore : MonoBehaviour
       SpeechBubble.SetActive(false);
       });
     }
-    if(TimesBubbleSpeechAppeared == 1){
+    if(TimesBubbleSpeechAppeared == 2){
     SpeechBubbleText.color = StructureColors[CurrentEnvColorIndex];
     SpeechBubbleText.text = "COME ON! ^_^";
     SpeechBubble.transform.GetChild(1).gameObject.GetComponent<Image>().color = StructureColors[CurrentEnvColorIndex];

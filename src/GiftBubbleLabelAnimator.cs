@@ -94,14 +94,14 @@ public class GiftBubbleLabelAnimator : MonoBehaviour {
         bAnimating = true;
         if (loop == null)
         {
-            StartCoroutine(startAnimation());
+            loop = StartCoroutine(startAnimation());
         }
     }
     public void stopLoop()
     {
         bAnimating = false;
         if(loop != null)
-        StopCoroutine(startAnimation());
+        StopCoroutine(loop);
         loop = null;
     }
     // Use this for initialization

@@ -64,10 +64,11 @@ public class GiftColorSwitcher : MonoBehaviour {
             img.color = Color.white;
             img.overrideSprite = RateUsIcon;
 
-            // After 0.5 s any tween is cancelled again and the icon reset to white, so a late
-            // colour tween cannot tint it.
+            // After 0.5 s, if the skin is still rate-us, any tween is cancelled again and the icon
+            // reset to white, so a late colour tween cannot tint it.
             LeanTween.delayedCall(0.5f, delegate()
             {
+                if (Type != GiftBubbleLabelAnimator.TOKEN_RATEUS) return;
                 LeanTween.cancel(img.gameObject);
                 if (ColorTween != null)
                 {

@@ -1,6 +1,7 @@
 // Stand-in for Unity's Android bridge (AndroidJavaObject, AndroidJavaClass) and the Android OS behind it:
 // a few plain Java objects that keep their class name, strings and extras; startActivity prints the
-// intent it gets. Any other method or field throws, as a missing Java method would.
+// intent it gets; no app is installed unless a test puts its package in InstalledPackages. Any other
+// method or field throws, as a missing Java method would.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -16,6 +17,9 @@ namespace UnityEngine
     {
         // The last intent handed to startActivity (a chooser keeps its target in Extras), for tests.
         public static AndroidJavaObject LastStartedIntent;
+
+        // The packages of the apps on the device (none, unless a test installs one).
+        public static readonly HashSet<string> InstalledPackages = new HashSet<string>();
 
         static readonly AndroidJavaObject activity = new AndroidJavaObject(true, "com.unity3d.player.UnityPlayerActivity", null);
 
@@ -78,6 +82,7 @@ namespace UnityEngine
                 case "java.util.Locale.toString/0": return Value;
                 case "com.unity3d.player.UnityPlayerActivity.getPackageManager/0": return new AndroidJavaObject(true, "android.content.pm.PackageManager", null);
                 case "android.content.pm.PackageManager.getLaunchIntentForPackage/1":
+                    if (!InstalledPackages.Contains((string)args[0])) return null;
                     AndroidJavaObject launch = Intent("android.intent.action.MAIN");
                     launch.Value = (string)args[0];
                     return launch;

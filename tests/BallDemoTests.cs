@@ -42,6 +42,20 @@ public class BallDemoTests : RingTest
         Assert.True(Shown("Shop")); // the menu is back
     }
 
+    // BallDemo.show: the one paid ball still closed is offered again, even right after its last offer.
+    [Fact]
+    public void TheLastClosedPaidBallIsOfferedAgain()
+    {
+        Returning(8);
+        for (int i = 20; i < 28; i++)
+            if (i != 23) PlayerPrefs.SetInt(GameCore.BallNames[i], 1);
+        Launch();
+        BallDemo.BallIndex = 23;   // offered last time
+        Die();
+        Assert.Equal(23, BallDemo.BallIndex);
+        Assert.Equal("I'M SPECTRA", TextOf("BallDemo"));
+    }
+
     // BallDemo.cancel: refusing the offer keeps the ball and grants no attempts.
     [Fact]
     public void CancellingTheOfferKeepsTheBall()

@@ -64,6 +64,22 @@ public class BallSelectionTests : RingTest
         Assert.Equal("TAP TO START", TextOf("TapToStart"));
     }
 
+    // onMouseDown: a second tap on the shop button during the 0.2 s press is let go; the ball is
+    // pressed once and gets its size back.
+    [Fact]
+    public void ASecondShopTapDuringThePressIsIgnored()
+    {
+        Launch();
+        Transform ball = Scene.Find("PlayerBall").transform;
+        Vector3 size = ball.localScale;
+        Click("Shop");
+        Wait(0.1f);
+        Click("Shop");
+        Wait(1.5f);
+        Assert.True(Shown("SelectionRing"));
+        Assert.True(size == ball.localScale);
+    }
+
     // Job 7: the Facebook and Twitter buttons open the pages and then balls 29 and 28.
     [Fact]
     public void FacebookAndTwitterButtonsOpenTheirPagesAndBalls()
@@ -73,7 +89,7 @@ public class BallSelectionTests : RingTest
         Drag(132); // FACIE
         Assert.Equal("LIKE US", TextOf("FBShareLabel"));
         Click("FBShare");
-        Assert.Equal("fb://page/100000000000001", Application.lastOpenedURL);
+        Assert.Equal("https://www.facebook.com/examplestudio", Application.lastOpenedURL);   // no app installed
         Wait(0.6f);
         Assert.True(Saved("FACIE", 1));
         Assert.False(Shown("FBShare"));
@@ -83,7 +99,7 @@ public class BallSelectionTests : RingTest
         Drag(132); // TWITTIE
         Assert.Equal("FOLLOW", TextOf("TwitterLabel"));
         Click("Twitter");
-        Assert.Equal("twitter://user?screen_name=examplestudio", Application.lastOpenedURL);
+        Assert.Equal("https://www.twitter.com/examplestudio", Application.lastOpenedURL);
         Wait(0.6f);
         Assert.True(Saved("TWITTIE", 1));
         Assert.False(Shown("Twitter"));

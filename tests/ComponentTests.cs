@@ -181,6 +181,16 @@ public class ComponentTests : GameTest
         Assert.Equal(Math.Min(198 / word.Length, 41), label.fontSize);
         Assert.Equal((Color)new Color32(255, 66, 66, 255), label.color);
 
+        typer.startLoop(GiftBubbleLabelAnimator.TOKEN_FREEGIFT);   // again while typing: the same loop goes on
+        Wait(0.2f);
+        Assert.Equal(word.Substring(0, 3), label.text);
+        typer.stopLoop();
+        Wait(1f);
+        Assert.Equal(word.Substring(0, 3), label.text);
+
+        typer.startLoop(GiftBubbleLabelAnimator.TOKEN_FREEGIFT);   // a new loop after the stop
+        Wait(0.3f);
+        Assert.Equal(word.Substring(0, 2), label.text);
         GameCore.bOfferingGift = false;   // stops mid-word
         Wait(2f);
         Assert.Equal(word.Substring(0, 2), label.text);

@@ -21,7 +21,10 @@ public class MenuTests : GameTest
         Returning(15);
         Launch();
         Click("KetchFB");
-        Assert.Equal("fb://page/000000000000000", Application.lastOpenedURL);   // the app (the stand-in has every package)
+        Assert.StartsWith("https://www.facebook.com/", Application.lastOpenedURL);   // no app: the web page
+        AndroidJavaObject.InstalledPackages.Add("com.facebook.katana");
+        Click("KetchFB");
+        Assert.Equal("fb://page/000000000000000", Application.lastOpenedURL);   // the app
         Click("Speaker");
         Assert.True(AudioListener.pause);
         Click("Speaker");

@@ -42,6 +42,8 @@ public class RoundTests : GameTest
         Assert.Equal(1, PlayerPrefs.GetInt("BestScoreValue"));
         Assert.Equal(1, PlayerPrefs.GetInt("TimesPlayedValue"));
         Assert.Equal(Core<Color[]>("FogColors")[PlayerPrefs.GetInt("CurrentEnvColorIndex", -1)], Scene.MainCamera.backgroundColor);
+        Wait(0.5f);
+        Assert.False(Shown("WhiteScreen"));   // faded out, it lets taps through
     }
 
     // GameCore.9 updateScore (record branch), 5 die (Stat_BeatenRecords) and continueResurrection (best).
