@@ -123,23 +123,23 @@ public partial class GameCore : MonoBehaviour
 
 	public void ShareAndroid (string shareText, string imagePath, string url, string subject = "")
 	{
-		AndroidJavaClass intentClass = new AndroidJavaClass ("android.content.Intent");
-		AndroidJavaObject intentObject = new AndroidJavaObject ("android.content.Intent");
-		intentObject.Call<AndroidJavaObject> ("setAction", intentClass.GetStatic<string> ("ACTION_SEND"));
-		intentObject.Call<AndroidJavaObject> ("setType", "image/*");
+		using AndroidJavaClass intentClass = new AndroidJavaClass ("android.content.Intent");
+		using AndroidJavaObject intentObject = new AndroidJavaObject ("android.content.Intent");
+		intentObject.Call<AndroidJavaObject> ("setAction", intentClass.GetStatic<string> ("ACTION_SEND")).Dispose ();
+		intentObject.Call<AndroidJavaObject> ("setType", "image/*").Dispose ();
 
-		AndroidJavaClass uriClass = new AndroidJavaClass ("android.net.Uri");
-		AndroidJavaObject uriObject = new AndroidJavaObject ("java.io.File", imagePath);
-		AndroidJavaObject uRiObject = uriClass.CallStatic<AndroidJavaObject> ("fromFile", uriObject);
+		using AndroidJavaClass uriClass = new AndroidJavaClass ("android.net.Uri");
+		using AndroidJavaObject uriObject = new AndroidJavaObject ("java.io.File", imagePath);
+		using AndroidJavaObject uRiObject = uriClass.CallStatic<AndroidJavaObject> ("fromFile", uriObject);
 		// Text and url are joined directly; the url string starts with a space to separate them.
-		intentObject.Call<AndroidJavaObject> ("putExtra", intentClass.GetStatic<string> ("EXTRA_TEXT"), shareText + url);
-		intentObject.Call<AndroidJavaObject> ("putExtra", intentClass.GetStatic<string> ("EXTRA_STREAM"), uRiObject);
+		intentObject.Call<AndroidJavaObject> ("putExtra", intentClass.GetStatic<string> ("EXTRA_TEXT"), shareText + url).Dispose ();
+		intentObject.Call<AndroidJavaObject> ("putExtra", intentClass.GetStatic<string> ("EXTRA_STREAM"), uRiObject).Dispose ();
 
-		AndroidJavaClass unity = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
-		AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject> ("currentActivity");
+		using AndroidJavaClass unity = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
+		using AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject> ("currentActivity");
 		// Opening a chooser lets the user pick the target app every time instead of using a
 		// default.
-		AndroidJavaObject chooser = intentClass.CallStatic<AndroidJavaObject> ("createChooser", intentObject, "Share Via");
+		using AndroidJavaObject chooser = intentClass.CallStatic<AndroidJavaObject> ("createChooser", intentObject, "Share Via");
 		currentActivity.Call ("startActivity", chooser);
 	}
 

@@ -1,7 +1,7 @@
 // Stand-in for Unity's Android bridge (AndroidJavaObject, AndroidJavaClass) and the Android OS behind it:
 // a few plain Java objects that keep their class name, strings and extras; startActivity prints the
 // intent it gets; no app is installed unless a test puts its package in InstalledPackages. Any other
-// method or field throws, as a missing Java method would.
+// method or field throws, as a missing Java method would. Dispose releases nothing: no Java reference is held.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,7 +13,7 @@ namespace UnityEngine
         public AndroidJavaException(string message) : base(message) { }
     }
 
-    public class AndroidJavaObject
+    public class AndroidJavaObject : IDisposable
     {
         // The last intent handed to startActivity (a chooser keeps its target in Extras), for tests.
         public static AndroidJavaObject LastStartedIntent;
@@ -51,6 +51,8 @@ namespace UnityEngine
         public void Call(string methodName, params object[] args) { Invoke(false, methodName, args); }
         public T Call<T>(string methodName, params object[] args) { return (T)Invoke(false, methodName, args); }
         public T CallStatic<T>(string methodName, params object[] args) { return (T)Invoke(true, methodName, args); }
+
+        public void Dispose() { }
 
         public T GetStatic<T>(string fieldName)
         {
