@@ -1,5 +1,5 @@
 // Job 11: achievements, the awards badge, the awards and leaderboard buttons, scores reported after
-// death, the 7-day streak; and the unlocking rules (GameCore.7.cs reportAchievementProgress).
+// death, the 7-day streak; and the unlocking rules (GameCore.PlayAndAchievements.cs reportAchievementProgress).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -110,7 +110,7 @@ public class AchievementTests : GameTest
         Assert.Equal(0, PlayerPrefs.GetInt("SocialModule", 1));
     }
 
-    // GameCore.8 Start: the streak grows on the day after the last day played, which is then today.
+    // GameCore.Startup Start: the streak grows on the day after the last day played, which is then today.
     [Theory]
     [InlineData(-1, 6, 7)]   // yesterday, 6 days in a row: the 7th
     [InlineData(-1, 5, 6)]

@@ -1,5 +1,5 @@
-// Job 14: the contest (ContestTime.Awake fetching the end, GameCore.8.cs Start setting ShowingContest,
-// GameCore.5.cs continueResurrection showing the offer, ContestButtonTweener, ContestPage, Countdown).
+// Job 14: the contest (ContestTime.Awake fetching the end, GameCore.Startup.cs Start setting ShowingContest,
+// GameCore.DeathAndCollisions.cs continueResurrection showing the offer, ContestButtonTweener, ContestPage, Countdown).
 using System;
 using System.Net;
 using System.Net.Sockets;

@@ -49,7 +49,7 @@ public class GiftTests : GameTest
         Assert.All(texts, t => Assert.True(first.StartsWith(t) || second.StartsWith(t), t));
     }
 
-    // GameCore.5 continueResurrection (free gift branch), GameCore.2 offerGift/onGiftClick,
+    // GameCore.DeathAndCollisions continueResurrection (free gift branch), GameCore.GiftsAndTutorial offerGift/onGiftClick,
     // GiftBubbleLabelAnimator, GiftColorSwitcher.
     [Fact]
     public void FirstFreeGiftIsOfferedAfterARoundAndPays1000()
@@ -72,7 +72,7 @@ public class GiftTests : GameTest
         Assert.Equal(1, PlayerPrefs.GetInt("Stat_AmountOfGiftsReceived"));
     }
 
-    // GameCore.5 continueResurrection (buy-ball branch), GameCore.2 openNewBall, GameCore.6 showBallName.
+    // GameCore.DeathAndCollisions continueResurrection (buy-ball branch), GameCore.GiftsAndTutorial openNewBall, GameCore.BubblesShareAndMenu showBallName.
     [Fact]
     public void With1000CoinsANewBallIsOpenedAndMadeActive()
     {
@@ -96,7 +96,7 @@ public class GiftTests : GameTest
         Assert.True(Shown("TapToStart"));
     }
 
-    // GameCore.5 continueResurrection: which offer follows a round (the seed sets the chance draw:
+    // GameCore.DeathAndCollisions continueResurrection: which offer follows a round (the seed sets the chance draw:
     // 43.3 with seed 1, 18.1 with 3, 5.4 with 4). Icons from GiftColorSwitcher.updateSkin.
     [Theory]
     [InlineData("", 1, "VideoAds", "")]                                     // video ready, countdown at 0
@@ -118,7 +118,7 @@ public class GiftTests : GameTest
         Assert.Equal(ads, string.Join(",", HeyzapAds.ShownAds));
     }
 
-    // GameCore.2 onGiftClick: first non-video gift 1000, rate-us 500 (and the store page), later free
+    // GameCore.GiftsAndTutorial onGiftClick: first non-video gift 1000, rate-us 500 (and the store page), later free
     // gifts 50 or 75, video 100 to 300 (an ad shown, the first-gift flag kept).
     [Theory]
     [InlineData(2, 1, "1000")]
@@ -146,7 +146,7 @@ public class GiftTests : GameTest
         Assert.Equal(token == 3 ? 1 : 0, PlayerPrefs.GetInt("bRateUsHasBeenClicked"));
     }
 
-    // GameCore.2 openNewBall: the ball comes from the locked free balls; the last one reports the
+    // GameCore.GiftsAndTutorial openNewBall: the ball comes from the locked free balls; the last one reports the
     // all-free-balls award; the bank keeps what is over 1000.
     [Fact]
     public void NewBallIsTheLockedOneAndTheLastReportsTheAward()

@@ -17,7 +17,7 @@ public class LaunchTests : GameTest
         finally { CultureInfo.CurrentCulture = before; }
     }
 
-    // GameCore.8 Start (loading, language, sign-in), prepareForMainMenuOnStart; GameCore.9 showMainMenuOnStart.
+    // GameCore.Startup Start (loading, language, sign-in), prepareForMainMenuOnStart; GameCore.IntroAndUpdate showMainMenuOnStart.
     [Fact]
     public void LaunchShowsSavedProgressInTheDeviceLanguageAndOpensInputAfterTheIntro()
     {
@@ -55,7 +55,7 @@ public class LaunchTests : GameTest
         Assert.True(Shown("ScoreCounter"));
     }
 
-    // GameCore.8 Start: "pt_BR" goes to SetToBrazillianPortugese; a language without texts falls back to English.
+    // GameCore.Startup Start: "pt_BR" goes to SetToBrazillianPortugese; a language without texts falls back to English.
     [Theory]
     [InlineData("pt-BR", "TOQUE PARA COMEÇAR")]
     [InlineData("de-DE", "TAP TO START")]
@@ -65,7 +65,7 @@ public class LaunchTests : GameTest
         Assert.Equal(tapToStart, TextOf("TapToStart"));
     }
 
-    // GameCore.8 Start: a saved ball that is open becomes the active one (continueStart deferred to its
+    // GameCore.Startup Start: a saved ball that is open becomes the active one (continueStart deferred to its
     // Start); a locked one falls back to REDDIE.
     [Theory]
     [InlineData(1, "GUMMY")]
@@ -79,7 +79,7 @@ public class LaunchTests : GameTest
         Assert.True(Shown("TapToStart"));
     }
 
-    // GameCore.8 Start: a refused sign-in saves SocialModule 0, and with 0 saved no sign-in is tried.
+    // GameCore.Startup Start: a refused sign-in saves SocialModule 0, and with 0 saved no sign-in is tried.
     [Theory]
     [InlineData(true, 1)]
     [InlineData(false, 0)]

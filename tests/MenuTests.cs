@@ -1,6 +1,6 @@
-// Job 13: the like-page button, the mute toggle, the like-the-game poll (GameCore.4.cs
-// resurrectAfterSeconds, LikeTheGamePoll); job 15: the speech bubbles (GameCore.6.cs); job 16: quit
-// (GameCore.8.cs OnApplicationQuit).
+// Job 13: the like-page button, the mute toggle, the like-the-game poll (GameCore.SelectionColorsAndResurrection.cs
+// resurrectAfterSeconds, LikeTheGamePoll); job 15: the speech bubbles (GameCore.BubblesShareAndMenu.cs); job 16: quit
+// (GameCore.Startup.cs OnApplicationQuit).
 using System.Reflection;
 using IAPC.Android.Core;
 using UnityEngine;

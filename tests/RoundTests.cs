@@ -16,7 +16,7 @@ public class RoundTests : GameTest
 
     static bool Dead => Core<bool>("Dead");
 
-    // GameCore.7 updateInput/startAlternativeTutorial, 5 OnTriggerEnter/die/continueResurrection, 9 updateScore.
+    // GameCore.PlayAndAchievements updateInput/startAlternativeTutorial, DeathAndCollisions OnTriggerEnter/die/continueResurrection, IntroAndUpdate updateScore.
     [Fact]
     public void NewPlayersRoundCollectsBouncesDiesAndTheMenuReturnsSaved()
     {
@@ -46,7 +46,7 @@ public class RoundTests : GameTest
         Assert.False(Shown("WhiteScreen"));   // faded out, it lets taps through
     }
 
-    // GameCore.9 updateScore (record branch), 5 die (Stat_BeatenRecords) and continueResurrection (best).
+    // GameCore.IntroAndUpdate updateScore (record branch), DeathAndCollisions die (Stat_BeatenRecords) and continueResurrection (best).
     [Fact]
     public void PassingTheBestShowsTheRecordIndicator()
     {
@@ -69,7 +69,7 @@ public class RoundTests : GameTest
         Assert.Equal(1, PlayerPrefs.GetInt("Stat_BeatenRecords"));
     }
 
-    // GameCore.7 updateInput: the alternative tutorial while (!shown || plays < 3) && best < 25, else the
+    // GameCore.PlayAndAchievements updateInput: the alternative tutorial while (!shown || plays < 3) && best < 25, else the
     // slowed start at time scale 0.69.
     [Theory]
     [InlineData(2, 1, 0, true)]
@@ -92,7 +92,7 @@ public class RoundTests : GameTest
             Assert.Equal(0.69f, Time.timeScale, 2);
     }
 
-    // GameCore.5 onDirectionSwitch via updateInput's hold/release branches.
+    // GameCore.DeathAndCollisions onDirectionSwitch via updateInput's hold/release branches.
     [Fact]
     public void HoldingAndReleasingSwitchDirection()
     {
@@ -117,7 +117,7 @@ public class RoundTests : GameTest
         Assert.True(Active.transform.eulerAngles.z < angle);
     }
 
-    // GameCore.9 updateScore: (int)(distance / 1.5); 5.9 (+ one frame's 0.035) gives 3, not 4 (rounded) or 2 (/2).
+    // GameCore.IntroAndUpdate updateScore: (int)(distance / 1.5); 5.9 (+ one frame's 0.035) gives 3, not 4 (rounded) or 2 (/2).
     [Fact]
     public void ScoreIsDistanceOverOnePointFiveTruncated()
     {
@@ -130,7 +130,7 @@ public class RoundTests : GameTest
         Assert.Equal("3", TextOf("ScoreCounter"));
     }
 
-    // GameCore.5 OnTriggerEnter (coins), continueResurrection (CollectedCoins shown again), LevelManager.reset.
+    // GameCore.DeathAndCollisions OnTriggerEnter (coins), continueResurrection (CollectedCoins shown again), LevelManager.reset.
     [Fact]
     public void CoinsAddToTheBankAndComeBackForTheNextRound()
     {
@@ -155,7 +155,7 @@ public class RoundTests : GameTest
         Assert.Equal(46, PlayerPrefs.GetInt("Bank"));
     }
 
-    // GameCore.5 OnTriggerEnter: "Tramp" bounces (collider off 0.5 s), any other trigger kills, none before a round.
+    // GameCore.DeathAndCollisions OnTriggerEnter: "Tramp" bounces (collider off 0.5 s), any other trigger kills, none before a round.
     [Fact]
     public void TrampolineBouncesObstacleKills()
     {
@@ -181,7 +181,7 @@ public class RoundTests : GameTest
         Assert.True(Dead);
     }
 
-    // GameCore.8 Start loads "W"+i (10 where missing) into LevelManager.ChangingWeights; LevelManager draws by them.
+    // GameCore.Startup Start loads "W"+i (10 where missing) into LevelManager.ChangingWeights; LevelManager draws by them.
     [Fact]
     public void SavedWeightsAreLoadedAndDrawnBy()
     {
@@ -194,7 +194,7 @@ public class RoundTests : GameTest
         Assert.Equal(-1f, Scene.LevelManager.ChangingPieces[4].transform.position.z); // the first piece
     }
 
-    // LevelManager.registerDeath (from GameCore.5 die): the piece died in loses 1, not below 1, saved "W"+index.
+    // LevelManager.registerDeath (from GameCore.DeathAndCollisions die): the piece died in loses 1, not below 1, saved "W"+index.
     [Theory]
     [InlineData(5f, 4f)]
     [InlineData(1f, 1f)]

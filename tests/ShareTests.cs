@@ -1,5 +1,5 @@
-// Job 12: sharing the score (GameCore.6.cs onShareScoreClick, ShareAndroid); job 15: the snapshot
-// preview after death (GameCore.5.cs continueResurrection, the screenshot taken in die()).
+// Job 12: sharing the score (GameCore.BubblesShareAndMenu.cs onShareScoreClick, ShareAndroid); job 15: the snapshot
+// preview after death (GameCore.DeathAndCollisions.cs continueResurrection, the screenshot taken in die()).
 using System.IO;
 using System.Linq;
 using UnityEngine;

@@ -59,7 +59,7 @@ public class StoreTests : RingTest
     }
 
     // Job 9: restoring opens the owned ball in front (and saves it) and turns ads off. The scene never
-    // shows the Restore button (GameCore.8.cs Start and startBallSelection hide it), so its wired click runs.
+    // shows the Restore button (GameCore.Startup.cs Start and startBallSelection hide it), so its wired click runs.
     [Fact]
     public void RestorePurchases()
     {

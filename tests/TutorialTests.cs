@@ -6,7 +6,7 @@ using Xunit;
 
 public class TutorialTests : GameTest
 {
-    // GameCore.2 startTutorial/nextTutorialStep/stopTutorial, GameCore.cs updateTutorial, GameCore.5 continueResurrection.
+    // GameCore.GiftsAndTutorial startTutorial/nextTutorialStep/stopTutorial, GameCore.cs updateTutorial, GameCore.DeathAndCollisions continueResurrection.
     [Fact]
     public void ClassicTutorialFollowsTheArrowsAndCanBeSkipped()
     {
