@@ -32,10 +32,10 @@ public class BallDemo : MonoBehaviour {
 		// Button texts are localized only on the first call, so a language change after that is
 		// not reflected.
 		if(localized == false) {
-			Text cd = TryButton.transform.GetChild(0).gameObject.GetComponent<Text>();
-			cd.text = SimpleLocalization.GetLocalized(SimpleLocalization.Phrase.Try);
+			Text tryLabel = TryButton.transform.GetChild(0).gameObject.GetComponent<Text>();
+			tryLabel.text = SimpleLocalization.GetLocalized(SimpleLocalization.Phrase.Try);
 			if(SimpleLocalization.CurrentLanguage == SystemLanguage.Russian) {
-				cd.fontSize = 31;
+				tryLabel.fontSize = 31;
 			}
 			TryButton.transform.GetChild(1).gameObject.GetComponent<Text>().text 
 				= "4 " + SimpleLocalization.GetLocalized(SimpleLocalization.Phrase.Attempts);
@@ -198,16 +198,16 @@ public class BallDemo : MonoBehaviour {
 		GameObject demoBall = DemoBalls[OfferIndex];
 		Transform ball = demoBall.transform.GetChild(0);
 		Transform gift = demoBall.transform.GetChild(1);
-		ParticleSystem seed = null;
+		ParticleSystem popParticles = null;
 
 		// The particle child is optional; only demo balls with a third child have it.
 		if(demoBall.transform.childCount >= 3) {
-			seed = demoBall.transform.GetChild(2).gameObject.GetComponent<ParticleSystem>();
+			popParticles = demoBall.transform.GetChild(2).gameObject.GetComponent<ParticleSystem>();
 		}
 
-		if (seed != null) {
-			seed.gameObject.transform.localPosition = new Vector3(0, 0.64f, 0);
-			seed.Play ();
+		if (popParticles != null) {
+			popParticles.gameObject.transform.localPosition = new Vector3(0, 0.64f, 0);
+			popParticles.Play ();
 		}
 		LeanTween.scale(ball.gameObject, Vector3.zero, 0.3f).setEase(LeanTweenType.easeInQuad).setOnComplete(()=>{
 			ball.gameObject.GetComponent<MeshRenderer>().enabled = false;

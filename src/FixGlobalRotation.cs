@@ -2,17 +2,17 @@ using UnityEngine;
 
 public class FixGlobalRotation : MonoBehaviour {
 
-	private Vector3 zero;
+	private Vector3 startRotation;
 
 	// Use this for initialization
 	void Start () {
-		zero = transform.eulerAngles;
+		startRotation = transform.eulerAngles;
 	}
 	
 	// Update is called once per frame
 	void Update () {
 		// Restores the starting world rotation each frame, cancelling any rotation inherited from
 		// the parent.
-		transform.eulerAngles = zero;
+		transform.eulerAngles = startRotation;
 	}
 }

@@ -14,7 +14,7 @@ public class GUIParticlesController : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		int particlesSystems = ParticleSystems.Length;
-		int particleCountSum = 0;
+		int systemsWithParticles = 0;
 		int systemsPlaying = 0;
 		for (int i = 0; i < particlesSystems; i++)
 		{
@@ -26,14 +26,14 @@ public class GUIParticlesController : MonoBehaviour {
 			if (cs.particleCount > 0)
 			{
 				// Counts systems that still have particles, not the particles themselves.
-				particleCountSum++;
+				systemsWithParticles++;
 			}
 		}
 
 		var go = ParticleCamera.gameObject;
 		// The camera stays on while any system plays or still shows particles, so fading particles
 		// finish rendering.
-		if (particleCountSum == 0 && systemsPlaying == 0)
+		if (systemsWithParticles == 0 && systemsPlaying == 0)
 		{
 			if (go.activeSelf)
 			{

@@ -129,11 +129,11 @@ public partial class GameCore : MonoBehaviour
 		intentObject.Call<AndroidJavaObject> ("setType", "image/*").Dispose ();
 
 		using AndroidJavaClass uriClass = new AndroidJavaClass ("android.net.Uri");
-		using AndroidJavaObject uriObject = new AndroidJavaObject ("java.io.File", imagePath);
-		using AndroidJavaObject uRiObject = uriClass.CallStatic<AndroidJavaObject> ("fromFile", uriObject);
+		using AndroidJavaObject fileObject = new AndroidJavaObject ("java.io.File", imagePath);
+		using AndroidJavaObject uriObject = uriClass.CallStatic<AndroidJavaObject> ("fromFile", fileObject);
 		// Text and url are joined directly; the url string starts with a space to separate them.
 		intentObject.Call<AndroidJavaObject> ("putExtra", intentClass.GetStatic<string> ("EXTRA_TEXT"), shareText + url).Dispose ();
-		intentObject.Call<AndroidJavaObject> ("putExtra", intentClass.GetStatic<string> ("EXTRA_STREAM"), uRiObject).Dispose ();
+		intentObject.Call<AndroidJavaObject> ("putExtra", intentClass.GetStatic<string> ("EXTRA_STREAM"), uriObject).Dispose ();
 
 		using AndroidJavaClass unity = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
 		using AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject> ("currentActivity");
@@ -302,19 +302,18 @@ public partial class GameCore : MonoBehaviour
 
 		LeanTween.textAlpha (TimesPlayed.rectTransform, 1, 0.3f).setDelay (0.2f);
 
-		Image img1 = Awards.gameObject.GetComponent<Image> ();
-		Image img2 = Leaderboard.gameObject.GetComponent<Image> ();
-		Image img3 = ShopButton.gameObject.GetComponent<Image> ();
-		Image img4 = KetchFB.gameObject.GetComponent<Image> ();
-		// All four images take img1's colour with the new alpha, so they end up sharing img1's
-		// RGB.
+		Image awardsImage = Awards.gameObject.GetComponent<Image> ();
+		Image leaderboardImage = Leaderboard.gameObject.GetComponent<Image> ();
+		Image shopImage = ShopButton.gameObject.GetComponent<Image> ();
+		Image ketchFBImage = KetchFB.gameObject.GetComponent<Image> ();
+		// All four images take awardsImage's colour with the new alpha, so they end up sharing its RGB.
 		LeanTween.value (this.gameObject, (float value) => {
-			Color newColor = img1.color;
+			Color newColor = awardsImage.color;
 			newColor.a = value;
-			img1.color = newColor;
-			img2.color = newColor;
-			img3.color = newColor;
-			img4.color = newColor;
+			awardsImage.color = newColor;
+			leaderboardImage.color = newColor;
+			shopImage.color = newColor;
+			ketchFBImage.color = newColor;
 		}, 0, 1, 0.1f);
 
 		Awards.GetComponent<Button> ().enabled = true;
@@ -403,25 +402,25 @@ public partial class GameCore : MonoBehaviour
 		LeanTween.cancel (KetchFB.transform.GetChild (0).gameObject);
 		LeanTween.textAlpha (KetchFB.transform.GetChild (0).gameObject.GetComponent<UnityEngine.UI.Text> ().rectTransform, 0, 0.15f);
 
-		Image img1 = Awards.gameObject.GetComponent<Image> ();
-		Image img2 = Leaderboard.gameObject.GetComponent<Image> ();
-		Image img3 = ShopButton.gameObject.GetComponent<Image> ();
-		Image img4 = KetchFB.gameObject.GetComponent<Image> ();
+		Image awardsImage = Awards.gameObject.GetComponent<Image> ();
+		Image leaderboardImage = Leaderboard.gameObject.GetComponent<Image> ();
+		Image shopImage = ShopButton.gameObject.GetComponent<Image> ();
+		Image ketchFBImage = KetchFB.gameObject.GetComponent<Image> ();
 
 		// Child 2 of Awards is shrunk only when active, so a hidden one is not touched.
-		GameObject cup = Awards.gameObject.transform.GetChild (2).gameObject;
-		if (cup.activeSelf) {
-			LeanTween.scale (cup, Vector3.zero, 0.1f).setEase (LeanTweenType.easeInQuint);
+		GameObject badge = Awards.gameObject.transform.GetChild (2).gameObject;
+		if (badge.activeSelf) {
+			LeanTween.scale (badge, Vector3.zero, 0.1f).setEase (LeanTweenType.easeInQuint);
 		}
 
 
 		LeanTween.value (this.gameObject, (float value) => {
-			Color newColor = img1.color;
+			Color newColor = awardsImage.color;
 			newColor.a = value;
-			img1.color = newColor;
-			img2.color = newColor;
-			img3.color = newColor;
-			img4.color = newColor;
+			awardsImage.color = newColor;
+			leaderboardImage.color = newColor;
+			shopImage.color = newColor;
+			ketchFBImage.color = newColor;
 		}, 1, 0, 0.2f).setOnComplete (() => {
 			Awards.gameObject.SetActive (false);
 			Leaderboard.gameObject.SetActive (false);

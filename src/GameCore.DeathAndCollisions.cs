@@ -339,10 +339,10 @@ public partial class GameCore : MonoBehaviour
 		if (BestScoreValue.text != "0" && !Dead) {
 			BestScore.SetActive (true);
 			
-			Image screeShareImg = ShareScore.gameObject.GetComponent<Image> ();
-			Color c = screeShareImg.color;
+			Image shareScoreImage = ShareScore.gameObject.GetComponent<Image> ();
+			Color c = shareScoreImage.color;
 			c.a = 1f;
-			screeShareImg.color = c;
+			shareScoreImage.color = c;
 		} else {
 			BestScore.SetActive (false);
 		}

@@ -7,8 +7,6 @@ using UnityEngine.UI;
 
 using UnityEngine.Analytics;
 
-using PokerFace = SimpleLocalization.Phrase;
-
 
 public partial class GameCore : MonoBehaviour {
 
@@ -368,9 +366,9 @@ public partial class GameCore : MonoBehaviour {
 		
 		GameObject oldDeathSpray = (GameObject)Instantiate (DeathSpray.gameObject);
 		oldDeathSpray.transform.localPosition = DeathSpray.gameObject.transform.position;
-		float sC = oldDeathSpray.transform.localScale.x;
+		float sprayScale = oldDeathSpray.transform.localScale.x;
 			
-		oldDeathSpray.transform.localScale = new Vector3 (sC * 0.06677005f, sC * 0.06677005f, sC * 0.06677005f);
+		oldDeathSpray.transform.localScale = new Vector3 (sprayScale * 0.06677005f, sprayScale * 0.06677005f, sprayScale * 0.06677005f);
 		
 		GameObject AvailableBallWrapper = GameObject.Find (BallNames [availableBallIndex] + "_Wrapper");
 		ActiveBall = AvailableBallWrapper.transform.GetChild (0).gameObject;
@@ -384,16 +382,16 @@ public partial class GameCore : MonoBehaviour {
 
 		
 		GiftBubble.transform.GetChild (0).GetComponent<GiftBubbleLabelAnimator>().stopLoop();
-		GiftBubble.transform.GetChild (0).GetComponent<Text>().text = SimpleLocalization.GetLocalized(PokerFace.Wow);
+		GiftBubble.transform.GetChild (0).GetComponent<Text>().text = SimpleLocalization.GetLocalized(SimpleLocalization.Phrase.Wow);
 		NewBallParticles.GetComponent<ParticleSystem>().Stop();
 		GiftBlastParticles.GetComponent<ParticleSystem>().Play();
 
 		GameObject newBallPivot = ActiveBall.GetComponent<GameCore> ().PlayerBallPivot;
 		// This holds the pivot's resting local position. The new ball drops from y 4.8 back to it,
 		// squashes to 0.3 on Y, then springs back to 1.
-		Vector3 oldScale = newBallPivot.transform.localPosition;
+		Vector3 restingPosition = newBallPivot.transform.localPosition;
 		newBallPivot.transform.localPosition = new Vector3 (0.0f, 4.8f, 0.0f);
-		LeanTween.moveLocalY (newBallPivot, oldScale.y, 0.4f).setEase (LeanTweenType.easeOutCubic).setOnComplete (() => {
+		LeanTween.moveLocalY (newBallPivot, restingPosition.y, 0.4f).setEase (LeanTweenType.easeOutCubic).setOnComplete (() => {
 			LeanTween.scaleY (newBallPivot, 0.3f, 0.2f).setEase (LeanTweenType.easeInCubic).setOnComplete (() => {
 				LeanTween.scaleY (newBallPivot, 1.0f, 0.4f).setEase (LeanTweenType.easeOutCubic).setOnComplete (() => {
 					showBallName ();

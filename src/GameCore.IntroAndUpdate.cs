@@ -136,22 +136,22 @@ public partial class GameCore : MonoBehaviour
 		LeanTween.scale(ShopButton.transform.GetChild(0).gameObject, Vector3.one, 0.3f).setEase(LeanTweenType.easeOutQuad).setDelay(1.1f);
 		LeanTween.scale(KetchFB.transform.GetChild(0).gameObject, Vector3.one, 0.3f).setEase(LeanTweenType.easeOutQuad).setDelay(1.1f);
 		LeanTween.textAlpha(TimesPlayed.rectTransform, 1.0f, 0.3f).setDelay(0.8f);
-		Image img1 = Awards.gameObject.GetComponent<Image>();
-		Image img2 = Leaderboard.gameObject.GetComponent<Image>();
-		Image img3 = ShopButton.gameObject.GetComponent<Image>();
-		Image img4 = KetchFB.gameObject.GetComponent<Image>();
+		Image awardsImage = Awards.gameObject.GetComponent<Image>();
+		Image leaderboardImage = Leaderboard.gameObject.GetComponent<Image>();
+		Image shopImage = ShopButton.gameObject.GetComponent<Image>();
+		Image ketchFBImage = KetchFB.gameObject.GetComponent<Image>();
 		LeanTween.value (Awards.gameObject, delegate(float value) {
-			img1.rectTransform.anchoredPosition = new Vector2(value, img1.rectTransform.anchoredPosition.y);
-		}, img1.rectTransform.anchoredPosition.x,-53, 0.8f).setEase(LeanTweenType.easeOutQuad).setDelay(0.3f);
+			awardsImage.rectTransform.anchoredPosition = new Vector2(value, awardsImage.rectTransform.anchoredPosition.y);
+		}, awardsImage.rectTransform.anchoredPosition.x,-53, 0.8f).setEase(LeanTweenType.easeOutQuad).setDelay(0.3f);
 		LeanTween.value (Leaderboard.gameObject, delegate(float value) {
-			img2.rectTransform.anchoredPosition = new Vector2(value, img2.rectTransform.anchoredPosition.y);
-		}, img2.rectTransform.anchoredPosition.x,-53, 0.8f).setEase(LeanTweenType.easeOutQuad).setDelay(0.3f);
+			leaderboardImage.rectTransform.anchoredPosition = new Vector2(value, leaderboardImage.rectTransform.anchoredPosition.y);
+		}, leaderboardImage.rectTransform.anchoredPosition.x,-53, 0.8f).setEase(LeanTweenType.easeOutQuad).setDelay(0.3f);
 		LeanTween.value (ShopButton.gameObject, delegate(float value) {
-			img3.rectTransform.anchoredPosition = new Vector2(value, img3.rectTransform.anchoredPosition.y);
-		}, img3.rectTransform.anchoredPosition.x,51, 0.8f).setEase(LeanTweenType.easeOutQuad).setDelay(0.3f);
+			shopImage.rectTransform.anchoredPosition = new Vector2(value, shopImage.rectTransform.anchoredPosition.y);
+		}, shopImage.rectTransform.anchoredPosition.x,51, 0.8f).setEase(LeanTweenType.easeOutQuad).setDelay(0.3f);
 		LeanTween.value (KetchFB.gameObject, delegate(float value) {
-			img4.rectTransform.anchoredPosition = new Vector2(value, img4.rectTransform.anchoredPosition.y);
-		}, img4.rectTransform.anchoredPosition.x,48, 0.8f).setEase(LeanTweenType.easeOutQuad).setDelay(0.3f);
+			ketchFBImage.rectTransform.anchoredPosition = new Vector2(value, ketchFBImage.rectTransform.anchoredPosition.y);
+		}, ketchFBImage.rectTransform.anchoredPosition.x,48, 0.8f).setEase(LeanTweenType.easeOutQuad).setDelay(0.3f);
 		Awards.enabled = true;
 		Leaderboard.enabled = true;
 		KetchFB.enabled = true;
@@ -256,10 +256,10 @@ public partial class GameCore : MonoBehaviour
     /// </summary>
     void updateScore(){
     SessionTime += Time.deltaTime;
-    int seconds = (int)(SessionDistance / 1.5f);
-    if(PrevSeconds != seconds){
-    PrevSeconds = seconds;
-    ScoreValue = seconds;
+    int score = (int)(SessionDistance / 1.5f);
+    if(PrevScore != score){
+    PrevScore = score;
+    ScoreValue = score;
     ScoreCounter.text = ScoreValue.ToString();
     // Achievement thresholds are reported on every score change past them, not just once.
     if(ScoreValue >= 50){
@@ -299,10 +299,10 @@ public partial class GameCore : MonoBehaviour
     void Update () {
       if(m_gifCreationInProgress){
         float uploadProgress = m_gifUploadProgress;
-        Vector2 pos = m_darkPartRectTr.sizeDelta;
+        Vector2 size = m_darkPartRectTr.sizeDelta;
         // The dark overlay height eases toward the unfilled share of 104.3, e.g. 40% progress
         // targets 62.58.
-        m_darkPartRectTr.sizeDelta = new Vector2(104.3f, Mathf.Lerp(pos.y, 104.3f - uploadProgress * 104.3f, Time.deltaTime * 10));
+        m_darkPartRectTr.sizeDelta = new Vector2(104.3f, Mathf.Lerp(size.y, 104.3f - uploadProgress * 104.3f, Time.deltaTime * 10));
        if(m_gifUploadProgressUpdated){
         m_gifUploadProgressUpdated = false;
          m_progressTFText.text = Mathf.RoundToInt(uploadProgress * 100).ToString() + '%';

@@ -544,7 +544,7 @@ public partial class GameCore : MonoBehaviour
     {
         // The static flag makes this run once per process, even if the object is recreated. The
         // first 4 plays run in tutorial mode.
-        if (GameCore.bAlready == false && bSavesEnabled == true)
+        if (GameCore.bAwakeDone == false && bSavesEnabled == true)
         {
             TimesPlayedValue = PlayerPrefs.GetInt("TimesPlayedValue", 0);
 
@@ -556,7 +556,7 @@ public partial class GameCore : MonoBehaviour
             {
                 LevelManager.bTutorialMode = false;
             }
-            GameCore.bAlready = true;
+            GameCore.bAwakeDone = true;
         }
         
     }

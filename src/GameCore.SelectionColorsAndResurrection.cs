@@ -215,9 +215,9 @@ public partial class GameCore : MonoBehaviour {
         }
     }
 
-    public void onMouseDown(bool yes = false)
+    public void onMouseDown(bool bShopClicked = false)
     {
-        if (!yes)
+        if (!bShopClicked)
             return;
         
         // The press animation runs only while idle: not already pressed, not selecting, not
@@ -457,10 +457,10 @@ public partial class GameCore : MonoBehaviour {
                         LeanTween.cancel(AltTutorialHint);
                         AltTutorialHint.SetActive(false);
 
-                        Animator m_altHandAnimator = AltTutorialHand.GetComponent<Animator>();
+                        Animator altHandAnimator = AltTutorialHand.GetComponent<Animator>();
                         // The hand animator is reset to its appearance state before the hand is
                         // hidden, so it replays from the start next time.
-                        m_altHandAnimator.Play("Appearance");
+                        altHandAnimator.Play("Appearance");
                         AltTutorialHand.SetActive(false);
                         SprayLeft.Clear();
                         SprayRight.Clear();
@@ -572,13 +572,13 @@ public partial class GameCore : MonoBehaviour {
                                     {
                                         if (GameCore.bInMainMenu)
                                         {
-                                            int fieldText = (int)value;
+                                            int shownValue = (int)value;
                                             // The text is rewritten only when the whole-number
                                             // value changes, not on every tween frame.
-                                            if(fieldText != currentValue)
+                                            if(shownValue != currentValue)
                                             {
-                                                CoinCounter.text = "" + fieldText;
-                                                currentValue = fieldText;
+                                                CoinCounter.text = "" + shownValue;
+                                                currentValue = shownValue;
                                             }
                                         }
                                         else

@@ -156,11 +156,11 @@ public partial class GameCore : MonoBehaviour {
         for (int i = 0; i < SizeOfRing; i++) {
 
             //Each ball is a child of something which can turn them on or off
-            GameObject BallCamputeBall = SelectionRing.transform.GetChild(i).gameObject;
+            GameObject mainContainer = SelectionRing.transform.GetChild(i).gameObject;
 
-            GameObject childDefaultBall = BallCamputeBall.transform.GetChild(0).gameObject;
-            GameObject childSelectedBall = BallCamputeBall.transform.GetChild(1).gameObject;
-            GameObject childSelectedBallShadow = BallCamputeBall.transform.GetChild(2).gameObject;
+            GameObject childDefaultBall = mainContainer.transform.GetChild(0).gameObject;
+            GameObject childSelectedBall = mainContainer.transform.GetChild(1).gameObject;
+            GameObject childSelectedBallShadow = mainContainer.transform.GetChild(2).gameObject;
 
             childSelectedBall.transform.localScale = Vector3.zero;
             childSelectedBallShadow.transform.localScale = Vector3.zero;

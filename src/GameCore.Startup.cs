@@ -118,30 +118,30 @@ public partial class GameCore : MonoBehaviour {
 
 			Text TwitterUIText = BallSelection_Twitter.transform.GetChild (0).GetComponent<Text> ();
 			TwitterUIText.text = SimpleLocalization.GetLocalized (SimpleLocalization.Phrase.Follow);
-			Text GiftBtnText = BallSelection_FBShare.transform.GetChild (0).GetComponent<Text> ();
-			GiftBtnText.text = SimpleLocalization.GetLocalized (SimpleLocalization.Phrase.LikeUs);
+			Text FBShareUIText = BallSelection_FBShare.transform.GetChild (0).GetComponent<Text> ();
+			FBShareUIText.text = SimpleLocalization.GetLocalized (SimpleLocalization.Phrase.LikeUs);
 
 			// The font sizes below are per-language overrides for texts that come out longer or
 			// shorter after translation.
 			if (SimpleLocalization.CurrentLanguage == SystemLanguage.French) {
 				TapToStart.fontSize = 37;
 				GiftBubble.transform.GetChild (0).GetComponent<Text> ().fontSize = Twitter_Ball;
-				GiftBtnText.fontSize = 21;
+				FBShareUIText.fontSize = 21;
 			}
 
 			if (SimpleLocalization.CurrentLanguage == SystemLanguage.Russian) {
 				TapToStart.fontSize = 33;
 				TwitterUIText.fontSize = 21;
-				GiftBtnText.fontSize = FB_VK_Ball;
+				FBShareUIText.fontSize = FB_VK_Ball;
 				GiftBubble.transform.GetChild (0).GetComponent<Text> ().fontSize = 26;
 				TutorialChangingDir.GetComponent<Text> ().fontSize = 32;
 			}
 
 			if (SimpleLocalization.CurrentLanguage == SystemLanguage.Chinese)
-				GiftBtnText.fontSize = 22;
+				FBShareUIText.fontSize = 22;
 			
 			if (SimpleLocalization.CurrentLanguage == SystemLanguage.Portuguese) {
-				GiftBtnText.fontSize = 22;
+				FBShareUIText.fontSize = 22;
 				GiftBubble.transform.GetChild (0).GetComponent<Text> ().fontSize = 35;
 			}
 
@@ -234,9 +234,9 @@ public partial class GameCore : MonoBehaviour {
 			
 			// The counter is zeroed first so that setUncheckedAwardsCount starts from the saved
 			// value rather than adding to a leftover count.
-			int UncheckedAwardsInEditor = PlayerPrefs.GetInt ("UncheckedAwards", 0);
+			int SavedUncheckedAwards = PlayerPrefs.GetInt ("UncheckedAwards", 0);
 			UncheckedAwards = 0;
-			setUncheckedAwardsCount (UncheckedAwardsInEditor);
+			setUncheckedAwardsCount (SavedUncheckedAwards);
 			
 			TimesTillAd = PlayerPrefs.GetInt ("TimesTillAd", 0);
 			bRefusedWatchingVideo = PlayerPrefs.GetInt ("bRefusedWatchingVideo", 0) == 1 ? true : false;
@@ -265,10 +265,10 @@ public partial class GameCore : MonoBehaviour {
 				LevelManager.bTutorialMode = false;
 
 			// WARNING: ensure the same length as the Editor Weights components in Level Manager
-			int ChanginLevelsWeightsCount = 62;
+			int ChangingLevelsWeightsCount = 62;
 			// Missing keys "W0" to "W61" default to a weight of 10.
-			LevelManager.ChangingWeights = new float[ ChanginLevelsWeightsCount ];
-			for (int i=0; i < ChanginLevelsWeightsCount; i++)
+			LevelManager.ChangingWeights = new float[ ChangingLevelsWeightsCount ];
+			for (int i=0; i < ChangingLevelsWeightsCount; i++)
 							LevelManager.ChangingWeights [ i ] = PlayerPrefs.GetFloat ("W" + i, 10f);
 		
 			// A saved ball that is neither unlocked nor the current demo ball falls back to ball

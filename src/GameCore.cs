@@ -766,7 +766,7 @@ public partial class GameCore : MonoBehaviour
 
 	public static bool bGamePaused = false;
 	
-	public static bool bAlready = false;
+	public static bool bAwakeDone = false;
 
 	public static bool _continueStart_bWaitTillObjectStarts = false;
 	
@@ -774,7 +774,7 @@ public partial class GameCore : MonoBehaviour
 	
 	int TimesBubbleSpeechAppeared  = 0;
 
-	static int PrevSeconds;
+	static int PrevScore;
 
 	static float PrevPlayerZ;
 
