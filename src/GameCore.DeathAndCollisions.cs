@@ -153,7 +153,7 @@ public partial class GameCore : MonoBehaviour
 		bool InterstitialWasShownAfterDeath = false;
 		
 		//Offering
-		if (CoinBalance >= 1000 && BallsToOpen.Count > 0 && BallsToOpen.Count > 0 && !bUsingPaidBallDemo) {
+		if (CoinBalance >= 1000 && BallsToOpen.Count > 0 && !bUsingPaidBallDemo) {
 			{
 				// The countdown is clamped at zero, so rounds played while a ball is on offer
 				// never push it negative.
@@ -359,7 +359,7 @@ public partial class GameCore : MonoBehaviour
 		// the state it had before.
 		int TrailActiveState = 0;
 		if (Trail != null) {
-			TrailActiveState = Trail.activeSelf == true ? 1 : -1;
+			TrailActiveState = Trail.activeSelf ? 1 : -1;
 			Trail.SetActive (false);
 		}
 		
@@ -369,7 +369,7 @@ public partial class GameCore : MonoBehaviour
 		SplashManager.reset ();
 		
 		if (Trail != null && TrailActiveState != 0) {
-			Trail.SetActive (TrailActiveState == 1 ? true : false);
+			Trail.SetActive (TrailActiveState == 1);
 		}
 		
 		if (ShowingContest) {
@@ -378,12 +378,10 @@ public partial class GameCore : MonoBehaviour
 			HelpButton.SetActive (false);
 		}
 		
-		float ExtraDelay = 0f;
-		
 		System.GC.Collect ();
 		
-		// ExtraDelay is 0, so the block runs on the next LeanTween update and not inline.
-		LeanTween.delayedCall (ExtraDelay, () => {
+		// A delay of 0, so the block runs on the next LeanTween update and not inline.
+		LeanTween.delayedCall (0f, () => {
 			fadeOut ();
 			
 			if (BestScoreValue.text != "0") {
@@ -540,10 +538,10 @@ public partial class GameCore : MonoBehaviour
 					if (SnapshotImage == null) {
 						SnapshotImage = SnapshotPreview.transform.GetChild (0).GetComponent<RawImage> ();
 					}
-					SnapshotImage.texture = (Texture)Screenshot;
+					SnapshotImage.texture = Screenshot;
 					// The V size is width/height, so on a portrait screen only part of the texture
 					// height is shown. For example, 1080×1920 gives 0.5625.
-					SnapshotImage.uvRect = new Rect (Vector2.zero, new Vector2 (1f, (float)Screen.width / (float)Screen.height));
+					SnapshotImage.uvRect = new Rect (Vector2.zero, new Vector2 (1f, (float)Screen.width / Screen.height));
 					SA_Singleton<SA_ScreenShotMaker>.Instance.OnScreenshotReady -= callback;
 				}
 				);

@@ -59,9 +59,9 @@ public partial class GameCore : MonoBehaviour {
 			GiftBubble.SetActive (true);
 			bOfferingGift = true;
 
-			ColorBlock GiftBubbleColors=(GiftBubble.GetComponent<Button>() as Button).colors;
+			ColorBlock GiftBubbleColors=GiftBubble.GetComponent<Button>().colors;
 			GiftBubbleColors.pressedColor=StructureColors[CurrentEnvColorIndex];
-			(GiftBubble.GetComponent<Button>() as Button).colors=GiftBubbleColors;
+			GiftBubble.GetComponent<Button>().colors=GiftBubbleColors;
 
 			GameObject SpinnerOuter=GiftBubble.transform.GetChild (1).gameObject;
 			GiftColorSwitcher cswitcher= SpinnerOuter.GetComponent<GiftColorSwitcher> ();
@@ -74,7 +74,7 @@ public partial class GameCore : MonoBehaviour {
 			GiftBubble.transform.localScale = Vector3.zero;
 			GiftBubble.SetActive (true);
 			GiftBubble.transform.eulerAngles = new Vector3 (0.0f, 0.0f, -8.0f);
-			(GiftBubble.GetComponent<Button>() as Button).enabled = true;
+			GiftBubble.GetComponent<Button>().enabled = true;
 			if (bInMainMenu) {
 				LeanTween.cancel (GiftBubble);
 				GiftBubble.transform.GetChild (0).GetComponent<GiftBubbleLabelAnimator> ().startLoop (type);
@@ -156,7 +156,7 @@ public partial class GameCore : MonoBehaviour {
 			
 
 		if (OwesSomeGift == GiftBubbleLabelAnimator.TOKEN_BUYBALL) {
-			(GiftBubble.GetComponent<Button>() as Button).enabled = false;
+			GiftBubble.GetComponent<Button>().enabled = false;
 			openNewBall ();
 			SoundManager.Instance.BallUnlocked.transform.position = ActiveBall.transform.position;
 			SoundManager.Instance.BallUnlocked.Play ();
@@ -228,7 +228,7 @@ public partial class GameCore : MonoBehaviour {
 			}
 			if (bSavesEnabled) PlayerPrefs.SetInt ("bItsFirstGiftEver", (bItsFirstGiftEver ? 1 : 0));
 
-			(GiftBubble.GetComponent<Button>() as Button).enabled = false;
+			GiftBubble.GetComponent<Button>().enabled = false;
 			bOfferingGift = false;
 			bOweAGift = false;
 			bInputAllowed = true;
@@ -359,12 +359,12 @@ public partial class GameCore : MonoBehaviour {
 		
 		// A clone of the current ball stands in at a fixed spot while this object is hidden. After
 		// 0.35 s it is destroyed and replaced by the death-spray burst.
-		GameObject oldBall = (GameObject)Instantiate (PlayerBall);
+		GameObject oldBall = Instantiate (PlayerBall);
 		float scaleMult = 0.065755986f;
 		oldBall.transform.position = new Vector3 (0.0f, 0.53935f, -0.652f);
 		oldBall.transform.localScale = new Vector3 (scaleMult, scaleMult, scaleMult);
 		
-		GameObject oldDeathSpray = (GameObject)Instantiate (DeathSpray.gameObject);
+		GameObject oldDeathSpray = Instantiate (DeathSpray.gameObject);
 		oldDeathSpray.transform.localPosition = DeathSpray.gameObject.transform.position;
 		float sprayScale = oldDeathSpray.transform.localScale.x;
 			
@@ -485,16 +485,16 @@ public partial class GameCore : MonoBehaviour {
 			TutorialSkip.transform.eulerAngles=Vector3.zero;
 			TutorialSkip.transform.localScale=Vector3.one;
 			TutorialSkip.SetActive(true);
-			(TutorialSkip.GetComponent<Button>() as Button).enabled=true;
+			TutorialSkip.GetComponent<Button>().enabled=true;
 
 			Image tutorialSkipImage=TutorialSkip.GetComponent<Image>();
 			Color tempColor=Color.white;
 			tempColor.a=0.0f;
 			tutorialSkipImage.color=tempColor;
 
-			ColorBlock TutorialSkipColors=(TutorialSkip.GetComponent<Button>() as Button).colors;
+			ColorBlock TutorialSkipColors=TutorialSkip.GetComponent<Button>().colors;
 			TutorialSkipColors.pressedColor=StructureColors[CurrentEnvColorIndex];
-			(TutorialSkip.GetComponent<Button>() as Button).colors=TutorialSkipColors;
+			TutorialSkip.GetComponent<Button>().colors=TutorialSkipColors;
 
 			LeanTween.value(TutorialSkip, (float alpha) => {
 				Color tempColor1=tutorialSkipImage.color;

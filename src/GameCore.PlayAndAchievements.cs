@@ -196,7 +196,7 @@ public partial class GameCore : MonoBehaviour
 
                 LastMousePositionX = Xpos;
 
-                float sign = Mathf.Sign(DeltaX) * 1.0f;
+                float sign = Mathf.Sign(DeltaX);
                 float delta = Mathf.Abs(DeltaX) * 0.012f;
                 float newDirAngle = Mathf.Clamp(DirectionAngle - delta * sign, -1, 1);
 
@@ -502,7 +502,7 @@ public partial class GameCore : MonoBehaviour
             if (GooglePlayGames.PlayGamesPlatform.Instance.IsAuthenticated())
             {
                 // Progress 100 counts as fully complete.
-                GooglePlayGames.PlayGamesPlatform.Instance.ReportProgress(GooglePlayAchievementIDs[index], 1.0f * 100, (bool success) =>
+                GooglePlayGames.PlayGamesPlatform.Instance.ReportProgress(GooglePlayAchievementIDs[index], 100.0f, (bool success) =>
                 {
 
                 });

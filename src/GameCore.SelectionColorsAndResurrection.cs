@@ -172,15 +172,9 @@ public partial class GameCore : MonoBehaviour {
         {
             bSelectionAligned = true;
             bBallDragging = false;
-            int stepsCountq = 30;
-
-            float currentValueq = SelectionRing.transform.eulerAngles.z;
-            float stepSizeq = 360.0f / stepsCountq;
-            // On release the ring eases to the same 12° slot that the index calculation above
-            // would pick. Selection can finish only after this tween completes.
-            float closestStepq = Mathf.Round(currentValueq / stepSizeq) * stepSizeq;
-            
-            LeanTween.rotateZ(SelectionRing, closestStepq, 0.2f).setEase(LeanTweenType.easeOutCubic).setOnComplete(() =>
+            // On release the ring eases to the 12° slot that the index calculation above picked.
+            // Selection can finish only after this tween completes.
+            LeanTween.rotateZ(SelectionRing, closestStep, 0.2f).setEase(LeanTweenType.easeOutCubic).setOnComplete(() =>
             {
                 bCanFinishSelection = true;
                 bSelectionAligned = true;
@@ -272,7 +266,7 @@ public partial class GameCore : MonoBehaviour {
         {
             FogColors = new Color[8];
 
-            FogColors[0] = new Color(58.0f / 255.0f, 206.0f / 255.0f, 1.0f / 1.0f);
+            FogColors[0] = new Color(58.0f / 255.0f, 206.0f / 255.0f, 1.0f);
             FogColors[1] = new Color32(255, 84, 161, 255);
             FogColors[2] = new Color(255.0f / 255.0f, 179.0f / 255.0f, 58.0f / 255.0f, 1);
             FogColors[3] = new Color32(58, 255, 196, 255);
@@ -325,10 +319,10 @@ public partial class GameCore : MonoBehaviour {
         RestoreButton.colors = p;
 
 		ShareScore.colors = p;
-		Color fbButtonColor = StructureMat.color;
+		Color shareButtonColor = StructureMat.color;
 		// The share button keeps its current alpha while taking the theme colour.
-		fbButtonColor.a = ShareScore.gameObject.GetComponent<Image>().color.a;
-		ShareScore.gameObject.GetComponent<Image>().color = fbButtonColor;
+		shareButtonColor.a = ShareScore.gameObject.GetComponent<Image>().color.a;
+		ShareScore.gameObject.GetComponent<Image>().color = shareButtonColor;
 
         HoleMaterial.SetColor("_OutlineColor", FogColors[index]);
     }
@@ -505,7 +499,7 @@ public partial class GameCore : MonoBehaviour {
                             {
                                 if (trail != null && trailActive != 0)
                                 {
-                                    trail.SetActive((trailActive == 1) ? true : false);
+                                    trail.SetActive(trailActive == 1);
                                 }
 
                                 PlayerBallPivot.SetActive(true);

@@ -284,7 +284,7 @@ public partial class GameCore : MonoBehaviour {
 				SelectionRing.transform.eulerAngles = new Vector3 (0, 0, TargetZangle);
 				
 				string ActiveBallName = BallNames [ SelectedBallIndex ];
-				GameObject NextBallContainer = GameObject.Find(ActiveBallName + "_Wrapper") as GameObject;
+				GameObject NextBallContainer = GameObject.Find(ActiveBallName + "_Wrapper");
 				ActiveBall = NextBallContainer.transform.GetChild(0).gameObject;
 
 				ActiveBall.GetComponent< GameCore > ().switchToColor(CurrentEnvColorIndex);

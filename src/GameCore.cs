@@ -636,7 +636,7 @@ public partial class GameCore : MonoBehaviour
 				
 		// The first child of the wrapper becomes the new active ball and receives the current
 		// environment colour before it is shown.
-		ActiveBall = (GameObject)newBallWrapper.transform.GetChild(0).gameObject;
+		ActiveBall = newBallWrapper.transform.GetChild(0).gameObject;
 		ActiveBall.GetComponent<GameCore>().switchToColor(GameCore.CurrentEnvColorIndex);
 					
 		ActiveBall.SetActive(true);
@@ -648,7 +648,7 @@ public partial class GameCore : MonoBehaviour
 
 		// A copy of this ball's PlayerBall is spawned and scaled down to zero over one second as
 		// the outgoing visual. Its scale is 65.75599 / 1000 × 1.01, about 0.0664 per axis.
-		GameObject ball = Instantiate(PlayerBall) as GameObject;
+		GameObject ball = Instantiate(PlayerBall);
 		float ballScale = 65.75599f / 1000;
 		ball.transform.localScale = new Vector3(ballScale * 1.01f, ballScale * 1.01f, ballScale * 1.01f);
 		ball.transform.localPosition = new Vector3(0, 0.5395f, -0.652f);
