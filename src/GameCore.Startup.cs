@@ -125,14 +125,14 @@ public partial class GameCore : MonoBehaviour {
 			// shorter after translation.
 			if (SimpleLocalization.CurrentLanguage == SystemLanguage.French) {
 				TapToStart.fontSize = 37;
-				GiftBubble.transform.GetChild (0).GetComponent<Text> ().fontSize = Twitter_Ball;
+				GiftBubble.transform.GetChild (0).GetComponent<Text> ().fontSize = 28;
 				FBShareUIText.fontSize = 21;
 			}
 
 			if (SimpleLocalization.CurrentLanguage == SystemLanguage.Russian) {
 				TapToStart.fontSize = 33;
 				TwitterUIText.fontSize = 21;
-				FBShareUIText.fontSize = FB_VK_Ball;
+				FBShareUIText.fontSize = 29;
 				GiftBubble.transform.GetChild (0).GetComponent<Text> ().fontSize = 26;
 				TutorialChangingDir.GetComponent<Text> ().fontSize = 32;
 			}
