@@ -173,13 +173,13 @@ public partial class GameCore : MonoBehaviour {
 			DateTime DayNow = DateTime.Now;
 			// Whole dates are compared. For example, if the last day was 31 Jan, the next day is
 			// 1 Feb, which matches a launch on 1 Feb but not on 1 Mar.
-			DateTime nextDayAfterLastSelectedDate = LastDayPlayed.Date.AddDays (1);
+			DateTime nextDayAfterLastDayPlayed = LastDayPlayed.Date.AddDays (1);
 			DateTime LastDate = LastDayPlayed.Date;
 			DateTime NowDate = DayNow.Date;
 					
 
 			//has played one day before today?
-			if(nextDayAfterLastSelectedDate == NowDate) {
+			if(nextDayAfterLastDayPlayed == NowDate) {
 					NumOfSubsequentDaysPlaying++;
 			}
 			//is not yesterday nor today?
